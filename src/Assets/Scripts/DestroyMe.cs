@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyMe : MonoBehaviour {
+
+	void Start() {
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerSpawn : MonoBehaviour {
+	public bool player1;
+	public SaveSystem.SpawnState SpawnState;
+}
