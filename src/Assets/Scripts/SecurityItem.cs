@@ -12,6 +12,7 @@ public class SecurityItem : MonoBehaviour {
 		gameObject.AddComponent<AudioSource>();
 		itemBreak = Resources.Load("Sound/BreakItem") as AudioClip;
 		itemRepair = Resources.Load("Sound/repairItem") as AudioClip;
+		LoadObjectState();
 
 	}
 	

@@ -41,7 +41,7 @@ public class ElevatorIcon : MonoBehaviour
 		
 	}
 	
-	private void OnTriggerLeave (Collider other)
+	private void OnTriggerExit (Collider other)
 	{
 		if (other.gameObject.tag == "Player")
 		{

@@ -134,7 +134,7 @@ namespace PathFinder
             bool passedExitCond = false;
             for (int i = 0; i < visibleObjects.Count; i++)
             {
-                if (visibleObjects[i].GetComponent<PathNode>().G < lowestGVal)
+                if (visibleObjects[i].GetComponent<PathNode>().G < lowestGVal && closedList.Contains(visibleObjects[i]))
                 {
                     if (visibleObjects[i].GetComponent<PathNode>().G != 0)
                     {

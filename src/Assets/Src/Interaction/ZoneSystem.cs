@@ -69,7 +69,6 @@ public class ZoneSystem : MonoBehaviour
 		zone1.GetComponent<Zone>().bottomRight = bottomRight;
 		zone1.GetComponent<Zone>().NodeArray = NodeArray;
 		zone1.transform.parent = gameObject.transform;
-		children[0] = zone1;
 	}
 	
 	static private List<GameObject> pathList = new List<GameObject>();

@@ -113,6 +113,7 @@ public class BaseAIController : BaseActor
         RemoveFocus();
         this.locomotion.Stop();
         State = "Sleeping";
+        SaveSystem.Instance.SaveState(objectHash, State);
         gameObject.GetComponent<AISenses>().enabled = false;
         gameObject.GetComponent<Iconhandler>().hideAllIcons();
     }
@@ -122,6 +123,7 @@ public class BaseAIController : BaseActor
         if (State == "Sleeping")
         {
             GoToIdle();
+            SaveSystem.Instance.SaveState(objectHash, State);
             gameObject.GetComponent<AISenses>().enabled = true;
         }
     }
