@@ -46,8 +46,8 @@ public static class Program
 					Host.Run(Number(w[2]));
 					Host.Release(w[1]);
 					return true;
-				case "key": Host.PressKey(Enum.Parse<KeyCode>(w[1], true)); Host.Step(); return true;
-				case "click": Host.Click(Number(w[1]), Number(w[2])); Host.Step(); return true;
+				case "key": Host.PressKey(Enum.Parse<KeyCode>(w[1], true)); Host.Run(2 * Host.FixedStep); return true;
+				case "click": Host.Click(Number(w[1]), Number(w[2])); Host.Run(2 * Host.FixedStep); return true;
 				case "show": return true;
 			}
 		}
@@ -64,6 +64,10 @@ public static class Program
 		if (player != null && world != null)
 		{
 			Console.WriteLine("  player " + player.transform.position + "  score " + world.score + "  heat " + world.heat);
+		}
+		foreach (UnityEngine.Object tip in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+		{
+			if (((TextMesh)tip).text != string.Empty) Console.WriteLine("  cost tip: " + ((TextMesh)tip).text);
 		}
 		foreach (GameObject guard in GameObject.FindGameObjectsWithTag("Guard"))
 		{

@@ -13,7 +13,7 @@ public static class Scenes
 		Host.RegisterLevel("Level_backdrop", () => new GameObject("Backdrop"));
 		Host.RegisterLevel("Level_backdrop_level01", () => new GameObject("Backdrop_Level01"));
 		Host.RegisterPrefab("costTipIndicator", CostTipIndicator);
-		Host.RegisterPrefab("Agent", () => Guard("Agent", 0, 0, true));
+		Host.RegisterPrefab("Agent", () => Guard<AIAgentController>("Agent", 0, 0));
 	}
 
 	public static GameObject Obj(string name, float x, float z, GameObject parent = null, string tag = "Untagged")
@@ -177,9 +177,10 @@ public static class Scenes
 		Common(16, -12, false);
 		Spawn(-14, 12, SaveSystem.SpawnState.Up);
 		BackDrop(LoadBackDrop.backdropBuildingBases.Level01);
-		Guard("Guard01", 8, 0, false, east, west);
+		Guard<AIGuardController>("Guard01", 8, 0, east, west);
 		Valuable(17, -8, 500);
-		Camera(8, -12);
+		Valuable(18, 13, 1500);
+		Camera(13, -15);
 		GameObject alarm = Alarm(-16, -4);
 		MotionDetector(-8, -12, alarm);
 		Door(16, 8, true);
@@ -219,7 +220,7 @@ public static class Scenes
 		return root;
 	}
 
-	public static GameObject Guard(string name, float x, float z, bool agent, params GameObject[] patrolPath)
+	public static GameObject Guard<T>(string name, float x, float z, params GameObject[] patrolPath) where T : BaseAIController
 	{
 		GameObject guard = Paint(Obj(name, x, z, null, "Guard"));
 		Box(guard, 1, 2, 1, false);
@@ -232,9 +233,8 @@ public static class Scenes
 		icons.threeDots = Paint(Obj("ThreeDots", x, z, guard));
 		icons.unlock = Paint(Obj("Unlock", x, z, guard));
 		icons.repair = Paint(Obj("Repair", x, z, guard));
-		BaseAIController ai = agent ? guard.AddComponent<AIAgentController>() : guard.AddComponent<AIGuardController>();
-		ai.patrolPath.AddRange(patrolPath);
-		if (!agent) Trigger<Incapacitate_Trigger>(Obj("KnockOutTrigger", x, z, guard), 3, 1000).ObjectToChangeColor = guard;
+		guard.AddComponent<T>().patrolPath.AddRange(patrolPath);
+		if (typeof(T) == typeof(AIGuardController)) Trigger<Incapacitate_Trigger>(Obj("KnockOutTrigger", x, z, guard), 3, 1000).ObjectToChangeColor = guard;
 		return guard;
 	}
 
@@ -251,15 +251,15 @@ public static class Scenes
 		return valuable;
 	}
 
-	// A camera that can be broken: the trigger at its root, the camera with its view, the radius light, the guards' repair node.
+	// A camera that can be broken: the trigger at its root, the camera with its view westward, the radius light, the guards' repair node.
 	public static GameObject Camera(float x, float z)
 	{
 		GameObject root = Obj("SecurityCamera", x, z);
-		Trigger<SecurityItem_Trigger>(root, 5, 300);
+		Trigger<SecurityItem_Trigger>(root, 3, 300);
 		GameObject camera = Obj("Camera", x, z, root);
 		SecurityCamera securityCamera = camera.AddComponent<SecurityCamera>();
 		securityCamera.shouldbestatic = true;
-		Box(camera, 8, 2, 6, true);
+		Box(camera, 6, 2, 6, true).center = new Vector3(-5, 0, 0);
 		Obj("Eye", x, z, camera).transform.position = new Vector3(x, 2.5f, z);
 		Obj("RadiusVisualization", x, z, root).AddComponent<RadiusVisualization>().gameObject.AddComponent<Light>();
 		Obj("ActionNode", x, z + 2, root, "PathNode").AddComponent<ActionNode_SecurityItem>();

@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Helpers: a fresh engine with the example's scenes, and ways to find what the game holds.
+// Helpers: a fresh engine with the example's scenes, and ways to reach what the game holds.
 public static class Game
 {
 	public static void Load(string level)
@@ -21,8 +21,7 @@ public static class Game
 		Load(level);
 		SaveSystem.Instance.SaveSplashTextureToDraw(Scenes.Tex("GUI/LevelUp"));
 		Host.Run(1.2f);
-		Host.PressKey(KeyCode.Space);
-		Host.Step();
+		Key(KeyCode.Space);
 	}
 
 	// A small scene of the test's own beside the objects every scene holds, with the pawns running.
@@ -42,6 +41,13 @@ public static class Game
 	public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 	public static Worldentity World => Get<Worldentity>("WorldEntities");
 	public static GameObject Player => GameObject.Find("Player");
+	public static AIGuardController Guard => Get<AIGuardController>("Guard01");
+
+	public static void Teleport(float x, float z)
+	{
+		Player.transform.position = new Vector3(x, 1, z);
+		Host.Step();
+	}
 
 	public static void Move(float x, float z, float seconds)
 	{
@@ -59,5 +65,28 @@ public static class Game
 		Host.Release(button);
 	}
 
+	public static void Key(KeyCode key)
+	{
+		Host.PressKey(key);
+		Host.Step();
+	}
+
+	public static void Click(float x, float y)
+	{
+		Host.Click(x, y);
+		Host.Run(2 * Host.FixedStep);
+	}
+
 	public static bool Drew(string text) => Host.Drawn.Any(d => d.Contains(text));
+
+	// Steps until the condition holds or the time runs out; true when it held.
+	public static bool Until(System.Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds; t += Host.FixedStep)
+		{
+			if (condition()) return true;
+			Host.Step();
+		}
+		return condition();
+	}
 }

@@ -14,7 +14,7 @@ public class GuardTests
 			west = Scenes.Node(-8, 0);
 			Scenes.Node(-3, -11);
 			Scenes.Wall(0, 0, 2, 16);
-			Scenes.Guard("Guard01", 8, 0, false, east, west);
+			Scenes.Guard<AIGuardController>("Guard01", 8, 0, east, west);
 		});
 		GameObject guard = GameObject.Find("Guard01");
 		float closestToWest = float.MaxValue;

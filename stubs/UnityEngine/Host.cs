@@ -354,7 +354,7 @@ namespace UnityEngine
 		static void TriggerPass()
 		{
 			List<Collider> colliders = objects.Where(g => g.active).SelectMany(g => g.components.OfType<Collider>()).Where(c => Object.Alive(c) && c.enabled).ToList();
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
@@ -368,14 +368,15 @@ namespace UnityEngine
 				Send(a.gameObject, "OnTriggerEnter", b, true, SendMessageOptions.DontRequireReceiver);
 				Send(b.gameObject, "OnTriggerEnter", a, true, SendMessageOptions.DontRequireReceiver);
 			}
-			foreach ((Collider a, Collider b) in touching.Where(p => !now.Contains(p)).ToList())
+			HashSet<(Collider, Collider)> stillTouching = new HashSet<(Collider, Collider)>(now);
+			foreach ((Collider a, Collider b) in touching.Where(p => !stillTouching.Contains(p)).ToList())
 			{
 				if (!Object.Alive(a) || !Object.Alive(b)) continue;
 				Send(a.gameObject, "OnTriggerExit", b, true, SendMessageOptions.DontRequireReceiver);
 				Send(b.gameObject, "OnTriggerExit", a, true, SendMessageOptions.DontRequireReceiver);
 			}
 			touching.Clear();
-			touching.UnionWith(now);
+			touching.UnionWith(stillTouching);
 		}
 	}
 }

@@ -21,10 +21,15 @@ public class PlayerController : BaseActor
 		}
 	}
 
+	internal override void FixedUpdate()
+	{
+		playerIsMoving = false;
+		base.FixedUpdate();
+	}
+
 	internal override void FixedUpdateWithPause()
 	{
 		base.FixedUpdateWithPause();
-		playerIsMoving = false;
 		if (isKnockedDown || isInteracting)
 		{
 			return;

@@ -154,7 +154,6 @@ public class Worldentity : BaseActor {
 
 	public void PlayerWon (){
 		gameCamera.GetComponent<LevelChangeScreen>().FadeInPlayerWonScreen();
-		playerLost = true;
 		shouldFadeOutMusic = true;
 	}
 

@@ -1,0 +1,266 @@
+using UnityEngine;
+using Xunit;
+
+// One short test a job of shared/jobs.md, through the example's scenes as the host runs them.
+public class JobTests
+{
+	[Fact]
+	public void J01_MenuShowsTutorialStartsSinglePlayerAndQuits()
+	{
+		Game.Load("Menu");
+		SaveSystem.Instance.SaveCoopState(true);
+		Host.Step();
+		Assert.True(Game.Drew("texture MenuBackground") && Game.Drew("texture MenuScreen") && Game.Drew("QuitButton"));
+		Game.Click(1200, 50);
+		Assert.True(Game.Drew("texture TutorialScreen"));
+		Game.Click(1200, 50);
+		Assert.False(Game.Drew("texture TutorialScreen"));
+		Game.Click(600, 290);
+		Assert.False(SaveSystem.Instance.IsCoop());
+		Host.Run(2.1f);
+		Assert.Equal("Level01", Application.loadedLevelName);
+
+		Game.Load("Menu");
+		Host.Step();
+		Game.Click(600, 400);
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void J02_SplashPausesThePawnsUntilAKeyOnceTheBackdropIsLoaded()
+	{
+		Game.Load("Menu");
+		Host.Step();
+		Game.Click(600, 290);
+		Host.Run(2.2f);
+		Assert.True(Game.Drew("texture LevelDown") && Game.Drew("label \"Level Loading...\""));
+		Assert.True(Game.Player.GetComponent<PlayerController>().isPaused && Game.Guard.isPaused);
+		Assert.False(Game.Drew("Press Any Key To Continue"));
+		Host.Run(1);
+		Assert.True(Game.Drew("Press Any Key To Continue"));
+		Assert.NotNull(GameObject.Find("Backdrop_Level01"));
+		Game.Key(KeyCode.Space);
+		Assert.False(Game.Player.GetComponent<PlayerController>().isPaused || Game.Guard.isPaused);
+	}
+
+	[Fact]
+	public void J03_StairsSaveTheSpawnAndLoadTheLevelAbove()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 250;
+		Game.Teleport(-16, 12);
+		Game.Hold("Player1_Use", 3.2f);
+		Assert.Equal(SaveSystem.SpawnState.Down, SaveSystem.Instance.LoadPlayerGoingUpOrDownOrToPrison());
+		Assert.Equal(250, SaveSystem.Instance.LoadScore());
+		Assert.True(Game.Player.GetComponent<PlayerController>().isPaused);
+		Assert.True(Game.Drew("texture LevelUp"));
+		Assert.Equal("Level01", Application.loadedLevelName);
+		Host.Run(2.1f);
+		Assert.Equal("Level02", Application.loadedLevelName);
+		Host.Step();
+		Assert.True(Game.Player.transform.position == new Vector3(-14, 1, 12));
+	}
+
+	[Fact]
+	public void J04_AxesMoveThePlayerAndLettingGoOfUseCancels()
+	{
+		Game.Enter("Level01");
+		Game.Move(0, 1, 0.5f);
+		Assert.True(Game.Player.transform.position == new Vector3(16, 1, -9));
+		Renderer progress = GameObject.Find("InteractionIcon").renderer;
+		Game.Hold("Player1_Use", 0.5f);
+		Assert.True(progress.enabled);
+		Assert.True(Vector3.Distance(Game.Player.transform.position, new Vector3(17, 1, -10)) < 0.5f);
+		Host.Step();
+		Assert.False(progress.enabled);
+		Assert.False(Game.Player.GetComponent<PlayerController>().isInteracting);
+		Host.Run(2);
+		Assert.Equal(0, Game.World.score);
+	}
+
+	[Fact]
+	public void J05_TooLittleMoneyBeepsAndFlickersOtherwiseTheCostIsTaken()
+	{
+		Game.Enter("Level01");
+		Game.Teleport(13, -16);
+		GameObject tip = GameObject.Find("SecurityCamera").transform.FindChild("costTipIndicator(Clone)").gameObject;
+		Assert.Equal("-300", tip.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("costTipBackground_red", tip.transform.FindChild("Background").renderer.material.mainTexture.name);
+		Host.Run(0.2f);
+		Assert.Equal(new Color(1, 0.8f, 0).ToString(), GameObject.Find("SecurityCamera").renderer.material.color.ToString());
+		Game.Hold("Player1_Use", 0.15f);
+		Assert.True(GameObject.Find("SecurityCamera").audio.isPlaying);
+		Assert.Equal(string.Empty, tip.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal(0, Game.World.score);
+		Game.World.score = 1000;
+		Game.Hold("Player1_Use", 3.2f);
+		Assert.Equal(700, Game.World.score);
+	}
+
+	[Fact]
+	public void J06_StealingAddsTheValueAndTheValuableStaysGone()
+	{
+		Game.Enter("Level01");
+		Game.Move(0, 1, 0.5f);
+		Game.Hold("Player1_Use", 2.1f);
+		Host.Step();
+		Assert.Single(GameObject.FindGameObjectsWithTag("InteractPoint"));
+		Assert.True(Game.Drew("label \"500\""));
+		Assert.Equal(0, Game.World.score);
+		Assert.True(Game.Until(() => Game.World.score == 500, 2));
+		Host.LoadLevel("Level01");
+		Host.Step();
+		Assert.Single(GameObject.FindGameObjectsWithTag("InteractPoint"));
+	}
+
+	[Fact]
+	public void J07_PlayerPaysToUnlockADoorThatOpensAwayAndLocksItAgain()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 600;
+		Door door = Game.Get<Door>("Door");
+		Game.Teleport(14.5f, 5.6f);
+		Assert.True(door.isLocked);
+		Assert.True(AiHelper.aiHelper.IsVisible(new Vector3(14.5f, 1, 6), new Vector3(14.5f, 1, 10)) == false);
+		Game.Hold("Player1_Use", 3.2f);
+		Assert.False(door.isLocked);
+		Assert.Equal(300, Game.World.score);
+		Assert.True(door.transform.right.z > 0.9f);
+		Assert.True(AiHelper.aiHelper.IsVisible(new Vector3(14.5f, 1, 6), new Vector3(14.5f, 1, 10)));
+		Game.Hold("Player1_Use", 3.2f);
+		Assert.True(door.isLocked);
+		Assert.Equal(300, Game.World.score);
+		Assert.True(door.transform.right.x < -0.9f);
+	}
+
+	// A guard whose patrol crosses a locked door: it waits at the door's action node, unlocks it and walks on.
+	[Fact]
+	public void J07_GuardUnlocksALockedDoorOnItsPathAndWalksOn()
+	{
+		GameObject south = null, north = null;
+		Game.Scene(() =>
+		{
+			south = Scenes.Node(0, -8);
+			north = Scenes.Node(0, 8);
+			Scenes.Wall(-6, 0, 9, 0.5f);
+			Scenes.Wall(6, 0, 9, 0.5f);
+			Scenes.Door(1.5f, 0, true);
+			Scenes.Guard<AIGuardController>("Guard01", 0, -8, south, north);
+		});
+		Door door = Game.Get<Door>("Door");
+		Assert.True(Game.Until(() => Game.Guard.State == "Interacting", 10));
+		Assert.True(Game.Guard.GetComponent<Iconhandler>().unlock.renderer.enabled);
+		Host.Run(9.5f);
+		Assert.True(door.isLocked);
+		Assert.True(Game.Until(() => !door.isLocked, 1));
+		Assert.True(Game.Until(() => Game.Guard.transform.position.z > 5, 5));
+	}
+
+	[Fact]
+	public void J07_GuardWaitsThreeSecondsAtAnActionNodeThatUnlocksItsDoor()
+	{
+		Game.Scene(() =>
+		{
+			GameObject door = Scenes.Paint(Scenes.Obj("Door", 5, 5));
+			door.AddComponent<Door>().isLocked = true;
+			GameObject node = Scenes.Obj("ActionNode", 0, 6, null, "PathNode");
+			node.AddComponent<ActionNode>().Door = door;
+			Scenes.Guard<AIGuardController>("Guard01", 0, 0, node);
+		});
+		Door locked = Game.Get<Door>("Door");
+		Assert.True(Game.Until(() => Game.Guard.GetComponent<Locomotion>().locoMotionState == "interacting", 5));
+		Host.Run(2.9f);
+		Assert.True(locked.isLocked);
+		Assert.True(Game.Until(() => !locked.isLocked, 0.3f));
+	}
+
+	[Fact]
+	public void J08_CameraRaisesHeatWhileItSeesThePlayerAndNotBehindAWall()
+	{
+		Game.Enter("Level01");
+		Game.Teleport(8, -15);
+		Assert.True(Game.Until(() => Game.World.heat > 0, 0.2f));
+		Assert.Equal(170, Game.World.heat);
+		Host.Run(0.3f);
+		Assert.True(Game.World.heat > 300);
+
+		Game.Scene(() =>
+		{
+			Scenes.Camera(0, 0);
+			Scenes.Wall(-2, 0, 0.5f, 4);
+		});
+		Game.Teleport(-5, 0);
+		Host.Run(0.5f);
+		Assert.True(Game.Get<SecurityCamera>("Camera").playerTraceTest);
+		Assert.Equal(0, Game.World.heat);
+	}
+
+	[Fact]
+	public void J09_MotionDetectorNoticesAMovingPlayerOnly()
+	{
+		Game.Enter("Level01");
+		Light light = GameObject.Find("DetectorLight").light;
+		Game.Teleport(-9, -12);
+		Game.Move(1, 0, 0.1f);
+		Assert.True(light.intensity > 0);
+		Assert.Equal(0, Game.World.heat);
+		Game.Move(1, 0, 0.1f);
+		Assert.True(GameObject.Find("AlarmLight").light.enabled);
+		Assert.Equal(1, Game.World.numberOfAgents);
+		Host.Step();
+		Assert.Equal(0, light.intensity);
+	}
+
+	[Fact]
+	public void J10_AlarmSendsGuardsSpawnsAnAgentAndStopsAfterTwelveSeconds()
+	{
+		Game.Enter("Level01");
+		GameObject alarm = GameObject.Find("SecurityAlarm");
+		Game.Teleport(-16, -4);
+		Game.Teleport(60, -60);
+		Assert.True(alarm.GetComponent<SecurityAlarm>().AlarmLight.light.enabled);
+		Assert.Equal("Searching", Game.Guard.State);
+		Assert.NotNull(GameObject.Find("Agent(Clone)"));
+		Host.Run(0.3f);
+		Assert.True(Game.Until(() => alarm.GetComponent<SecurityAlarm>().AlarmLight.light.intensity == 4, 0.3f));
+		Host.Run(12);
+		Assert.False(alarm.GetComponent<SecurityAlarm>().AlarmLight.light.enabled);
+	}
+
+	[Fact]
+	public void J11_BrokenCameraIsRepairedByTheClosestGuard()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 1000;
+		Game.Teleport(13, -16);
+		Game.Hold("Player1_Use", 3.2f);
+		SecurityCamera camera = Game.Get<SecurityCamera>("Camera");
+		Assert.False(camera.isEnabled);
+		Assert.Equal(0, GameObject.Find("RadiusVisualization").light.intensity);
+		Assert.Equal("disabled", SaveSystem.Instance.LoadState(camera.transform.position));
+		Game.Teleport(30, -30);
+		Assert.True(Game.Until(() => Game.Guard.securityItemToRepair != null, 5.5f));
+		Assert.True(Game.Until(() => Game.Guard.State == "Interacting", 15));
+		Assert.True(Game.Guard.GetComponent<Iconhandler>().repair.renderer.enabled);
+		Host.Run(24);
+		Assert.False(camera.isEnabled);
+		Assert.True(Game.Until(() => camera.isEnabled, 2));
+		Assert.Equal(5, GameObject.Find("RadiusVisualization").light.intensity);
+	}
+
+	[Fact]
+	public void J11_RepairControllerWalksToTheItemItIsSentTo()
+	{
+		GameObject item = null;
+		Game.Scene(() =>
+		{
+			item = Scenes.Node(0, 10);
+			Scenes.Guard<AIRepairController>("Repairer", 0, 0).tag = "Untagged";
+		});
+		Host.Run(0.1f);
+		AIRepairController repairer = Game.Get<AIRepairController>("Repairer");
+		repairer.RepairSecurityItem(item);
+		Assert.Equal("GoingToRepair", repairer.State);
+		Assert.True(Game.Until(() => Vector3.Distance(repairer.transform.position, item.transform.position) < 3, 3));
+	}
+}
