@@ -263,4 +263,213 @@ public class JobTests
 		Assert.Equal("GoingToRepair", repairer.State);
 		Assert.True(Game.Until(() => Vector3.Distance(repairer.transform.position, item.transform.position) < 3, 3));
 	}
+
+	// A guard standing with its back to the player, who pays 1000 to knock it out.
+	static AIGuardController KnockOutGuard()
+	{
+		Game.Scene(() => Scenes.Guard<AIGuardController>("Guard01", 0, 0));
+		Game.World.score = 1000;
+		Game.Teleport(0, -1.5f);
+		Game.Hold("Player1_Use", 3.2f);
+		return Game.Guard;
+	}
+
+	[Fact]
+	public void J13_KnockedOutGuardSleepsThirtySecondsThenWakes()
+	{
+		AIGuardController guard = KnockOutGuard();
+		Assert.Equal("Sleeping", guard.State);
+		Assert.Equal(0, Game.World.score);
+		Assert.False(guard.GetComponent<AISenses>().enabled);
+		Assert.False(guard.GetComponent<Iconhandler>().exclamationmark.renderer.enabled);
+		Game.Teleport(0, 5);
+		Host.Run(29.4f);
+		Assert.Equal("Sleeping", guard.State);
+		Assert.True(Game.Until(() => guard.State != "Sleeping", 1.5f));
+		Assert.True(guard.GetComponent<AISenses>().enabled);
+		Assert.True(Game.Until(() => guard.State == "Chasing", 0.2f));
+	}
+
+	[Fact]
+	public void J14_HeatFallsAndAtNinetyPercentAnAgentComesThenLeaves()
+	{
+		Game.Scene(() => Scenes.Wall(30, 30, 4, 4));
+		Worldentity world = Game.World;
+		Host.Run(0.2f);
+		world.heat = 100;
+		Host.Step();
+		Assert.Equal(95, world.heat);
+		world.heat = 905;
+		Host.Step();
+		GameObject agent = GameObject.Find("Agent(Clone)");
+		Assert.True(agent.transform.position == new Vector3(18, 1, 14));
+		Assert.Equal(0, world.heat);
+		Assert.True(Game.Player.GetComponent<PlayerController>().isPaused && agent.GetComponent<AIAgentController>().isPaused);
+		Assert.Equal(new[] { agent }, Game.Get<WorldCameraInterest>("CameraInterest").listOfInterestObjects);
+		AudioSource music = GameObject.Find("Music").audio;
+		Host.Run(3.1f);
+		Assert.True(music.isPlaying);
+		Host.Run(1);
+		Assert.False(Game.Player.GetComponent<PlayerController>().isPaused);
+		Host.Run(5);
+		Assert.Equal("Searching", agent.GetComponent<AIAgentController>().State);
+		Assert.True(Game.Until(() => agent == null, 40));
+		Assert.Equal(0, world.numberOfAgents);
+		Assert.True(Game.Until(() => !music.isPlaying, 3));
+	}
+
+	[Fact]
+	public void J15_CaughtPlayerLosesFiveHundredAndGoesToPrison()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 1500;
+		Transform guard = Game.Guard.transform;
+		Vector3 front = guard.position + guard.forward * 5;
+		Game.Teleport(front.x, front.z);
+		Assert.True(Game.Until(() => Game.Player.GetComponent<PlayerController>().isKnockedDown, 3));
+		Host.Step();
+		Assert.True(Game.Drew("texture Imprisoned"));
+		Assert.True(Game.Get<Worldentity>("WorldEntities").shouldFadeOutMusic);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "Level_prison", 3.2f));
+		Assert.Equal(1000, SaveSystem.Instance.LoadScore());
+		Assert.Equal(SaveSystem.SpawnState.Prison, SaveSystem.Instance.LoadPlayerGoingUpOrDownOrToPrison());
+		Host.Run(0.9f);
+		Assert.False(Game.Drew("Press Any Key To Continue"));
+		Host.Run(0.2f);
+		Assert.True(Game.Drew("Press Any Key To Continue") && Game.Drew("texture Imprisoned"));
+	}
+
+	[Fact]
+	public void J16_SafeAndGoldenCrateWinTheGame()
+	{
+		Game.Enter("Level02");
+		Game.Teleport(10, 0);
+		Game.Hold("Player1_Use", 3.2f);
+		Assert.True(Game.Drew("texture YouWon"));
+		Host.Run(4.1f);
+		Assert.Equal(3, Host.Drawn.FindAll(d => d.StartsWith("label")).Count);
+		Host.Run(21);
+		Assert.Equal("Menu", Application.loadedLevelName);
+
+		Game.Enter("Level02");
+		Game.Teleport(0, -10);
+		Host.Run(5);
+		Assert.True(Game.Drew("texture YouWon"));
+		Assert.Equal("Level02", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J16_WinLooseScreenDrawsItsPicture()
+	{
+		Game.Scene(() => { });
+		GUIPlayerWinLooseScreen screen = GameObject.Find("Main Camera").AddComponent<GUIPlayerWinLooseScreen>();
+		screen.background = Scenes.Tex("GUI/LoadingBackground");
+		screen.youWon = Scenes.Tex("GUI/YouWon");
+		screen.youLost = Scenes.Tex("GUI/Imprisoned");
+		Host.Step();
+		Assert.False(Game.Drew("texture YouWon"));
+		screen.showPlayerWinScreen = true;
+		Host.Step();
+		Assert.True(Game.Drew("texture YouWon (128, 104, 1024x512)"));
+		Assert.False(Game.Get<GUIborders>("Main Camera").enabled);
+		screen.showPlayerWinScreen = false;
+		screen.showPlayerLooseScreen = true;
+		Host.Step();
+		Assert.True(Game.Drew("texture Imprisoned"));
+	}
+
+	[Fact]
+	public void J17_HudShowsScoreAndHeatAndEscapePauses()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 42;
+		Host.Step();
+		Assert.True(Game.Drew("label \"$ 42\"") && Game.Drew("texture heatbar "));
+		Game.World.heat = 800;
+		Assert.True(Game.Until(() => Game.Drew("texture heatbarbackground_red"), 0.4f));
+		Game.World.removeScore(10);
+		Assert.True(Game.Until(() => Game.Drew("label \"10\" (600, 9"), 0.5f));
+		Game.Key(KeyCode.Escape);
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(Game.Drew("texture PauseMenuBackground") && Game.Drew("button (512, 296, 256x64) exitbutton"));
+		Vector3 guard = Game.Guard.transform.position;
+		Game.Click(1200, 50);
+		Assert.True(Game.Drew("texture TutorialScreen"));
+		Host.Run(1);
+		Assert.True(guard == Game.Guard.transform.position);
+		Game.Key(KeyCode.Escape);
+		Assert.Equal(1, Time.timeScale);
+		Game.Key(KeyCode.Escape);
+		Game.Click(600, 320);
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void J18_CameraInterestFollowsThePlayerAndTheCameraGlidesAbove()
+	{
+		Game.Enter("Level01");
+		Game.Move(0, -1, 1);
+		Transform interest = GameObject.Find("CameraInterest").transform;
+		Assert.True(Vector3.Distance(interest.position, Game.Player.transform.position + new Vector3(-16, 0, 0)) < 0.2f);
+		Transform camera = GameObject.Find("Main Camera").transform;
+		Assert.Equal(interest.position.y + 30, camera.position.y);
+		float before = Vector3.Distance(camera.position, interest.position);
+		Host.Run(1);
+		Assert.True(Vector3.Distance(camera.position, interest.position) < before);
+	}
+
+	[Fact]
+	public void J19_PedestrianWalksItsRouteAndStartsOver()
+	{
+		Game.Enter("Level01");
+		AICheapPedestrian pedestrian = Game.Get<AICheapPedestrian>("Pedestrian");
+		int start = pedestrian.currentPatrolRouteNumber;
+		Assert.True(Game.Until(() => pedestrian.currentPatrolRouteNumber == start + 1, 12));
+		Assert.True(Game.Until(() => pedestrian.currentPatrolRouteNumber == 2, 20));
+		Assert.True(Game.Until(() => pedestrian.currentPatrolRouteNumber == 0, 20));
+		Assert.True(pedestrian.transform.position == new Vector3(-18, 1, -20));
+	}
+
+	[Fact]
+	public void J20_CombineMeshesJoinsThePartsInWorldSpace()
+	{
+		Game.Scene(() =>
+		{
+			GameObject first = Scenes.Obj("First", 2, 0), second = Scenes.Obj("Second", 0, 5);
+			second.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
+			foreach (GameObject part in new[] { first, second })
+			{
+				part.AddComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(1, 0, 0) };
+				part.AddComponent<MeshRenderer>();
+			}
+			Scenes.Obj("Combined", 0, 0).AddComponent<CombineMeshes>().MeshesToCombine = new[] { first, second };
+		});
+		Vector3[] vertices = Game.Get<MeshFilter>("Combined").mesh.vertices;
+		Assert.True(vertices.Length == 2 && vertices[0] == new Vector3(3, 1, 0) && vertices[1] == new Vector3(0, 1, 4));
+		Assert.Null(GameObject.Find("First"));
+		Assert.Null(GameObject.Find("Second"));
+	}
+
+	[Fact]
+	public void J21_LevelToolsSearchPathsFindTheClosestNodeAndDestroyThemselves()
+	{
+		GameObject near = null;
+		Game.Scene(() =>
+		{
+			Scenes.Node(10, -6);
+			near = Scenes.Node(3, 0);
+			Scenes.Node(-10, 6);
+			Scenes.Wall(0, 3, 20, 1);
+			Scenes.Obj("Tester", 0, 0).AddComponent<PathFinderTestScript>();
+			Scenes.Obj("ZoneTester", 0, 0).AddComponent<ZoneTester>();
+			Scenes.Obj("Gone", 0, 0).AddComponent<DestroyMe>();
+		});
+		Assert.Null(GameObject.Find("Gone"));
+		Host.Run(0.2f);
+		Assert.Equal(near, Game.Get<ZoneTester>("ZoneTester").closestNode);
+		PathNode far = GameObject.FindGameObjectsWithTag("PathNode")[2].GetComponent<PathNode>();
+		Assert.Null(far.Parent);
+		Host.Run(1);
+		Assert.NotNull(far.Parent);
+	}
 }
