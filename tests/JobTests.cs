@@ -265,7 +265,7 @@ public class JobTests
 	}
 
 	// A guard standing with its back to the player, who pays 1000 to knock it out.
-	static AIGuardController KnockOutGuard()
+	internal static AIGuardController KnockOutGuard()
 	{
 		Game.Scene(() => Scenes.Guard<AIGuardController>("Guard01", 0, 0));
 		Game.World.score = 1000;

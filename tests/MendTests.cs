@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+
+// The four places in the first commit where a job stopped, each mended in place.
+public class MendTests
+{
+	[Fact]
+	public void ZoneSystemStartsWithoutThrowingAndServesThePathNodes()
+	{
+		Game.Enter("Level01");
+		Assert.DoesNotContain(Host.Exceptions, e => e.StackTrace.Contains("ZoneSystem"));
+		ZoneSystem zones = Game.Get<ZoneSystem>("WorldEntities");
+		Assert.Single(zones.children);
+		Assert.Equal(13, zones.FetchPathNodes(Vector3.zero).Count);
+	}
+
+	[Fact]
+	public void StairsIconStopsFadingOnceThePlayerLeaves()
+	{
+		Game.Enter("Level01");
+		Material icon = GameObject.Find("StairsIcon").renderer.material;
+		Game.Teleport(-16, 10.5f);
+		Host.Run(0.1f);
+		Assert.Equal(0.85f, icon.color.a, 2);
+		Game.Teleport(-16, 0);
+		float left = icon.color.a;
+		Game.Teleport(-16, -10);
+		Host.Run(0.5f);
+		Assert.Equal(left, icon.color.a);
+	}
+
+	[Fact]
+	public void BrokenCameraIsStillBrokenAfterGoingUpAndBack()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 300;
+		Game.Teleport(13, -16);
+		Game.Hold("Player1_Use", 3.2f);
+		Host.LoadLevel("Level02");
+		Host.LoadLevel("Level01");
+		Host.Step();
+		Assert.False(Game.Get<SecurityCamera>("Camera").isEnabled);
+		Assert.False(Game.Get<SecurityItem_Trigger>("SecurityCamera").interactiontriggerIsOn);
+	}
+
+	[Fact]
+	public void KnockedOutGuardStillSleepsAfterGoingAwayAndBackAndNotOnceAwake()
+	{
+		JobTests.KnockOutGuard();
+		Host.LoadLevel("Level02");
+		Host.LoadLevel("Test");
+		Host.Step();
+		Assert.Equal("Sleeping", Game.Guard.State);
+
+		JobTests.KnockOutGuard();
+		Host.Run(30);
+		Host.LoadLevel("Level02");
+		Host.LoadLevel("Test");
+		Host.Step();
+		Assert.Equal("Idle", Game.Guard.State);
+	}
+}
