@@ -227,13 +227,19 @@ public class JobTests
 		Assert.False(alarm.GetComponent<SecurityAlarm>().AlarmLight.light.enabled);
 	}
 
+	// Pays 300 at the camera of Level01, standing out of its view.
+	internal static void BreakCamera()
+	{
+		Game.Enter("Level01");
+		Game.World.score = 300;
+		Game.Teleport(13, -16);
+		Game.Hold("Player1_Use", 3.2f);
+	}
+
 	[Fact]
 	public void J11_BrokenCameraIsRepairedByTheClosestGuard()
 	{
-		Game.Enter("Level01");
-		Game.World.score = 1000;
-		Game.Teleport(13, -16);
-		Game.Hold("Player1_Use", 3.2f);
+		BreakCamera();
 		SecurityCamera camera = Game.Get<SecurityCamera>("Camera");
 		Assert.False(camera.isEnabled);
 		Assert.Equal(0, GameObject.Find("RadiusVisualization").light.intensity);

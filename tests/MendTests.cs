@@ -32,10 +32,7 @@ public class MendTests
 	[Fact]
 	public void BrokenCameraIsStillBrokenAfterGoingUpAndBack()
 	{
-		Game.Enter("Level01");
-		Game.World.score = 300;
-		Game.Teleport(13, -16);
-		Game.Hold("Player1_Use", 3.2f);
+		JobTests.BreakCamera();
 		Host.LoadLevel("Level02");
 		Host.LoadLevel("Level01");
 		Host.Step();

@@ -121,7 +121,6 @@ namespace UnityEngine
 		public void SetColor(string property, Color value) => colors[property] = value;
 		public Texture GetTexture(string property) => textures.TryGetValue(property, out Texture t) ? t : null;
 		public void SetTexture(string property, Texture value) => textures[property] = value;
-		public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out Vector2 v) ? v : new Vector2(0, 0);
 		public void SetTextureOffset(string property, Vector2 value) => offsets[property] = value;
 	}
 
