@@ -25,6 +25,19 @@ public class PathRuleTests
 		Assert.Equal(new List<GameObject> { s, x, e }, PathFinder.Pathfinder.FindPath(e, s));
 	}
 
+	// A node already open is re-parented only to a closed one, so no search of Level01's graph runs round a cycle.
+	[Fact]
+	public void EverySearchOverLevel01sGraphEnds()
+	{
+		Game.Load("Level01");
+		GameObject[] nodes = GameObject.FindGameObjectsWithTag("PathNode");
+		System.Threading.Tasks.Task search = System.Threading.Tasks.Task.Run(() =>
+		{
+			foreach (GameObject node in nodes) node.GetComponent<PathNode>().runBatchPathFinderTest();
+		});
+		Assert.True(search.Wait(10000));
+	}
+
 	[Fact]
 	public void CurrentPathHandsOutNodesFromTheStartThenTheLastNode()
 	{
