@@ -173,6 +173,7 @@ public static class Scenes
 		Wall(0, 0, 2, 16);
 		Wall(10.5f, 8, 5, 0.5f);
 		Wall(18, 8, 4, 0.5f);
+		Wall(8, 12, 0.5f, 8);
 
 		Common(16, -12, false);
 		Spawn(-14, 12, SaveSystem.SpawnState.Up);
