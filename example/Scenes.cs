@@ -169,11 +169,13 @@ public static class Scenes
 		GameObject southEast = Node(18, -14);
 		GameObject east = Node(8, 0);
 		GameObject west = Node(-8, 0);
-		Node(3, -11); Node(-3, -11); Node(3, 11); Node(-3, 11); Node(-16, -14); Node(-16, 12); Node(18, 12);
+		Node(3, -11); Node(-3, -11); Node(3, 11); Node(-3, 11); Node(-16, -14); Node(-16, 12); Node(14.5f, 13);
 		Wall(0, 0, 2, 16);
 		Wall(10.5f, 8, 5, 0.5f);
 		Wall(18, 8, 4, 0.5f);
 		Wall(8, 12, 0.5f, 8);
+		Wall(14, 16, 12, 0.5f);
+		Wall(20, 12, 0.5f, 8);
 
 		Common(16, -12, false);
 		Spawn(-14, 12, SaveSystem.SpawnState.Up);

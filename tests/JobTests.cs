@@ -119,14 +119,19 @@ public class JobTests
 		Game.Enter("Level01");
 		Game.World.score = 600;
 		Door door = Game.Get<Door>("Door");
+		Game.Guard.GoToSleep();
 		Game.Teleport(14.5f, 5.6f);
 		Assert.True(door.isLocked);
+		Game.Move(0, 1, 0.5f);
+		Assert.True(Game.Player.transform.position.z < 7.5f);
 		Assert.True(AiHelper.aiHelper.IsVisible(new Vector3(14.5f, 1, 6), new Vector3(14.5f, 1, 10)) == false);
 		Game.Hold("Player1_Use", 3.2f);
 		Assert.False(door.isLocked);
 		Assert.Equal(300, Game.World.score);
 		Assert.True(door.transform.right.z > 0.9f);
 		Assert.True(AiHelper.aiHelper.IsVisible(new Vector3(14.5f, 1, 6), new Vector3(14.5f, 1, 10)));
+		Game.Move(0, 1, 0.5f);
+		Assert.True(Game.Player.transform.position.z > 8.5f);
 		Game.Hold("Player1_Use", 3.2f);
 		Assert.True(door.isLocked);
 		Assert.Equal(300, Game.World.score);
@@ -157,7 +162,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_GuardWaitsThreeSecondsAtAnActionNodeThatUnlocksItsDoor()
+	public void J07_GuardWaitsThreeSecondsAtAnActionNodeThatUnlocksItsDoorThenWalksOn()
 	{
 		Game.Scene(() =>
 		{
@@ -165,13 +170,14 @@ public class JobTests
 			door.AddComponent<Door>().isLocked = true;
 			GameObject node = Scenes.Obj("ActionNode", 0, 6, null, "PathNode");
 			node.AddComponent<ActionNode>().Door = door;
-			Scenes.Guard<AIGuardController>("Guard01", 0, 0, node);
+			Scenes.Guard<AIGuardController>("Guard01", 0, 0, node, Scenes.Node(0, 16));
 		});
 		Door locked = Game.Get<Door>("Door");
 		Assert.True(Game.Until(() => Game.Guard.GetComponent<Locomotion>().locoMotionState == "interacting", 5));
 		Host.Run(2.9f);
 		Assert.True(locked.isLocked);
 		Assert.True(Game.Until(() => !locked.isLocked, 0.3f));
+		Assert.True(Game.Until(() => Game.Guard.transform.position.z > 12, 3));
 	}
 
 	[Fact]
@@ -237,13 +243,20 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_BrokenCameraIsRepairedByTheClosestGuard()
+	public void J11_BrokenCameraStaysBrokenOnReturnAndIsRepairedByTheClosestGuard()
 	{
 		BreakCamera();
+		Assert.False(Game.Get<SecurityCamera>("Camera").isEnabled);
+		Assert.Equal(0, GameObject.Find("RadiusVisualization").light.intensity);
+		Assert.Equal("disabled", SaveSystem.Instance.LoadState(GameObject.Find("Camera").transform.position));
+		Host.LoadLevel("Level02");
+		Host.LoadLevel("Level01");
+		Host.Run(1.2f);
+		Game.Key(KeyCode.Space);
 		SecurityCamera camera = Game.Get<SecurityCamera>("Camera");
 		Assert.False(camera.isEnabled);
-		Assert.Equal(0, GameObject.Find("RadiusVisualization").light.intensity);
-		Assert.Equal("disabled", SaveSystem.Instance.LoadState(camera.transform.position));
+		Assert.False(Game.Get<SecurityItem_Trigger>("SecurityCamera").interactiontriggerIsOn);
+		Assert.Empty(Host.Exceptions);
 		Game.Teleport(30, -30);
 		Assert.True(Game.Until(() => Game.Guard.securityItemToRepair != null, 5.5f));
 		Assert.True(Game.Until(() => Game.Guard.State == "Interacting", 15));
@@ -281,14 +294,20 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_KnockedOutGuardSleepsThirtySecondsThenWakes()
+	public void J13_GuardKnockedOutWhileBlindAtARepairSleepsThirtySecondsThenWakesSeeing()
 	{
-		AIGuardController guard = KnockOutGuard();
+		BreakCamera();
+		Game.Teleport(30, -30);
+		AIGuardController guard = Game.Guard;
+		Assert.True(Game.Until(() => guard.State == "Interacting" && guard.GetComponent<AISenses>().isBlind, 15));
+		Game.World.score = 1000;
+		Host.Run(1);
+		Game.Teleport(14.8f, -13);
+		Game.Hold("Player1_Use", 3.2f);
 		Assert.Equal("Sleeping", guard.State);
 		Assert.Equal(0, Game.World.score);
 		Assert.False(guard.GetComponent<AISenses>().enabled);
 		Assert.False(guard.GetComponent<Iconhandler>().exclamationmark.renderer.enabled);
-		Game.Teleport(0, 5);
 		Host.Run(29.4f);
 		Assert.Equal("Sleeping", guard.State);
 		Assert.True(Game.Until(() => guard.State != "Sleeping", 1.5f));
@@ -299,7 +318,8 @@ public class JobTests
 	[Fact]
 	public void J14_HeatFallsAndAtNinetyPercentAnAgentComesThenLeaves()
 	{
-		Game.Scene(() => Scenes.Wall(30, 30, 4, 4));
+		Game.Enter("Level01");
+		Game.Teleport(300, -300);
 		Worldentity world = Game.World;
 		Host.Run(0.2f);
 		world.heat = 100;
@@ -317,9 +337,9 @@ public class JobTests
 		Assert.True(music.isPlaying);
 		Host.Run(1);
 		Assert.False(Game.Player.GetComponent<PlayerController>().isPaused);
-		Host.Run(5);
+		Assert.True(Game.Until(() => agent.transform.position.z < 5, 30));
 		Assert.Equal("Searching", agent.GetComponent<AIAgentController>().State);
-		Assert.True(Game.Until(() => agent == null, 40));
+		Assert.True(Game.Until(() => agent == null, 60));
 		Assert.Equal(0, world.numberOfAgents);
 		Assert.True(Game.Until(() => !music.isPlaying, 3));
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The four places in the first commit where a job stopped, each mended in place.
+// The places in the first commit where a job stopped, each mended in place; the camera that stays broken on return is J11's.
 public class MendTests
 {
 	[Fact]
@@ -27,17 +27,6 @@ public class MendTests
 		Game.Teleport(-16, -10);
 		Host.Run(0.5f);
 		Assert.Equal(left, icon.color.a);
-	}
-
-	[Fact]
-	public void BrokenCameraIsStillBrokenAfterGoingUpAndBack()
-	{
-		JobTests.BreakCamera();
-		Host.LoadLevel("Level02");
-		Host.LoadLevel("Level01");
-		Host.Step();
-		Assert.False(Game.Get<SecurityCamera>("Camera").isEnabled);
-		Assert.False(Game.Get<SecurityItem_Trigger>("SecurityCamera").interactiontriggerIsOn);
 	}
 
 	[Fact]

@@ -87,6 +87,7 @@ public class ActionNode : PathNode {
 
         }
 
+        SetInActive();
         aiInteractor.GetComponent<Iconhandler>().hideAllIcons();
             
     }

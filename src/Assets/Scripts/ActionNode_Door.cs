@@ -130,6 +130,7 @@ public class ActionNode_Door : ActionNode_SecurityItem
 
         }
 
+        gameObject.transform.parent.BroadcastMessage("SetInActive");
         gameObject.transform.parent.transform.FindChild("Trigger01").GetComponent<DoorTrigger>().SetOriginalColor();
         aiInteractor.GetComponent<Iconhandler>();
             

@@ -4,11 +4,13 @@ public class Pawn : BaseActor
 {
 	public float walkSpeed = 6f;
 	public float lerpSpeed = 5f;
+	public float bodyRadius = 0.5f;
 	private bool isLerping;
 	private Vector3 lerpPosition;
 	private Vector3 lerpForward;
 
-	// Moves the body one step along the ground toward a direction, at most as far as the direction reaches, facing where it goes.
+	// Moves the body one step along the ground toward a direction, at most as far as the direction reaches, facing where it goes;
+	// it does not step into a solid collider ahead: a wall, a closed door or another pawn.
 	public void Walk(Vector3 direction)
 	{
 		direction.y = 0;
@@ -17,7 +19,11 @@ public class Pawn : BaseActor
 			return;
 		}
 		float step = Mathf.Min(walkSpeed * Time.deltaTime, direction.magnitude);
-		transform.position = transform.position + direction.normalized * step;
+		RaycastHit hit;
+		if (!Physics.Raycast(transform.position, direction, out hit, step + bodyRadius, -5))
+		{
+			transform.position = transform.position + direction.normalized * step;
+		}
 		transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
 	}
 

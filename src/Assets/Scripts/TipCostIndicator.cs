@@ -12,7 +12,7 @@ public class TipCostIndicator : BaseActor {
 	
 
     // Set everything up
-     internal void Start () {
+     internal override void Awake () {
         scoreIndicator = gameObject.GetComponentInChildren<TextMesh>();
         backgroundObject = (gameObject.transform.FindChild("Background").gameObject);
         Camera = GameObject.Find("Main Camera");

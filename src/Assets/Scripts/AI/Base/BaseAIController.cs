@@ -125,6 +125,7 @@ public class BaseAIController : BaseActor
             GoToIdle();
             SaveSystem.Instance.SaveState(objectHash, State);
             gameObject.GetComponent<AISenses>().enabled = true;
+            gameObject.GetComponent<AISenses>().isBlind = false;
         }
     }
 
