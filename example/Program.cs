@@ -35,15 +35,17 @@ public static class Program
 			{
 				case "wait": Host.Run(Number(w[1])); return true;
 				case "move":
-					Host.Hold("Player1_Horizontal", Number(w[1]));
-					Host.Hold("Player1_Vertical", Number(w[2]));
-					Host.Run(Number(w[3]));
+					float x = Number(w[1]), z = Number(w[2]), moveSeconds = Number(w[3]);
+					Host.Hold("Player1_Horizontal", x);
+					Host.Hold("Player1_Vertical", z);
+					Host.Run(moveSeconds);
 					Host.Release("Player1_Horizontal");
 					Host.Release("Player1_Vertical");
 					return true;
 				case "hold":
+					float holdSeconds = Number(w[2]);
 					Host.Hold(w[1]);
-					Host.Run(Number(w[2]));
+					Host.Run(holdSeconds);
 					Host.Release(w[1]);
 					return true;
 				case "key": Host.PressKey(Enum.Parse<KeyCode>(w[1], true)); Host.Run(2 * Host.FixedStep); return true;

@@ -165,7 +165,6 @@ public static class Scenes
 
 	static void Level01()
 	{
-		// The first node stands at the largest x and the smallest z: ZoneSystem measures the world from it.
 		GameObject southEast = Node(18, -14);
 		GameObject east = Node(8, 0);
 		GameObject west = Node(-8, 0);

@@ -73,9 +73,25 @@ public class JobTests
 		Assert.True(Vector3.Distance(Game.Player.transform.position, new Vector3(17, 1, -10)) < 0.5f);
 		Host.Step();
 		Assert.False(progress.enabled);
+		Assert.False(GameObject.Find("StealTrigger").audio.isPlaying);
 		Assert.False(Game.Player.GetComponent<PlayerController>().isInteracting);
 		Host.Run(2);
 		Assert.Equal(0, Game.World.score);
+	}
+
+	// A move or a hold whose numbers are missing or not numbers leaves no axis or button held.
+	[Fact]
+	public void J04_ExampleCommandsWithBadNumbersHoldNothing()
+	{
+		Host.Reset();
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.Console.SetIn(new System.IO.StringReader("click 600 290\nwait 4\nkey Space\nmove 0 1 0.5\nhold Player1_Use x\nmove 0 1\nwait 1\n"));
+		System.Console.SetOut(output);
+		try { Program.Main(); }
+		finally { System.Console.SetOut(console); }
+		string shown = output.ToString();
+		Assert.Contains("player (16.0, 1.0, -9.0)", shown.Substring(shown.LastIndexOf("> wait 1")));
 	}
 
 	[Fact]
@@ -88,6 +104,7 @@ public class JobTests
 		Assert.Equal("costTipBackground_red", tip.transform.FindChild("Background").renderer.material.mainTexture.name);
 		Host.Run(0.2f);
 		Assert.Equal(new Color(1, 0.8f, 0).ToString(), GameObject.Find("SecurityCamera").renderer.material.color.ToString());
+		Assert.Equal(1, GameObject.Find("SecurityCamera").renderer.material.GetColor("_Emission").a);
 		Game.Hold("Player1_Use", 0.15f);
 		Assert.True(GameObject.Find("SecurityCamera").audio.isPlaying);
 		Assert.Equal(string.Empty, tip.GetComponentInChildren<TextMesh>().text);
@@ -111,6 +128,22 @@ public class JobTests
 		Host.LoadLevel("Level01");
 		Host.Step();
 		Assert.Single(GameObject.FindGameObjectsWithTag("InteractPoint"));
+
+		// Player two in co-op, with its own button, behind a wall that hides the interact point: it steals where it stands.
+		Game.Scene(() =>
+		{
+			SaveSystem.Instance.SaveCoopState(true);
+			Scenes.Valuable(0, 5, 500);
+			Scenes.Wall(0, 5, 4, 0.5f);
+			GameObject second = Scenes.Obj("Player2", 0, 7, null, "Player");
+			Scenes.Box(second, 1, 2, 1, false);
+			second.AddComponent<Pawn>();
+			second.AddComponent<PlayerController>().player1 = false;
+			Scenes.Paint(Scenes.Obj("InteractionIcon", 0, 7, second)).AddComponent<CharacterInteractionGUI>();
+		});
+		Game.Hold("Player2_Use", 2.1f);
+		Assert.Empty(Host.Exceptions);
+		Assert.True(Game.Until(() => Game.World.score == 500, 2));
 	}
 
 	[Fact]
@@ -151,13 +184,16 @@ public class JobTests
 			Scenes.Wall(6, 0, 9, 0.5f);
 			Scenes.Door(1.5f, 0, true);
 			Scenes.Guard<AIGuardController>("Guard01", 0, -8, south, north);
+			Scenes.Guard<AIGuardController>("Guard02", 5, -8);
 		});
 		Door door = Game.Get<Door>("Door");
 		Assert.True(Game.Until(() => Game.Guard.State == "Interacting", 10));
+		Game.Guard.objectWhichIsBeingInteractedWith.GetComponent<ActionNode_Door>().Interact(GameObject.Find("Guard02"));
 		Assert.True(Game.Guard.GetComponent<Iconhandler>().unlock.renderer.enabled);
 		Host.Run(9.5f);
 		Assert.True(door.isLocked);
 		Assert.True(Game.Until(() => !door.isLocked, 1));
+		Assert.False(Game.Guard.GetComponent<AISenses>().isBlind);
 		Assert.True(Game.Until(() => Game.Guard.transform.position.z > 5, 5));
 	}
 
@@ -199,6 +235,14 @@ public class JobTests
 		Host.Run(0.5f);
 		Assert.True(Game.Get<SecurityCamera>("Camera").playerTraceTest);
 		Assert.Equal(0, Game.World.heat);
+
+		// One player in view and one behind the wall, who came in last: the camera still sees the first.
+		Game.Teleport(30, 30);
+		Scenes.Box(Scenes.Obj("Player2", -2.1f, 2.8f, null, "Player"), 1, 2, 1, false);
+		Host.Step();
+		Game.Teleport(-5, 0);
+		Host.Run(0.3f);
+		Assert.True(Game.World.heat > 0);
 	}
 
 	[Fact]
@@ -261,9 +305,13 @@ public class JobTests
 		Assert.True(Game.Until(() => Game.Guard.securityItemToRepair != null, 5.5f));
 		Assert.True(Game.Until(() => Game.Guard.State == "Interacting", 15));
 		Assert.True(Game.Guard.GetComponent<Iconhandler>().repair.renderer.enabled);
+		GameObject passer = Scenes.Guard<AIGuardController>("Guard02", 30, -20);
+		Host.Step();
+		Game.Guard.objectWhichIsBeingInteractedWith.GetComponent<ActionNode_SecurityItem>().Interact(passer);
 		Host.Run(24);
 		Assert.False(camera.isEnabled);
 		Assert.True(Game.Until(() => camera.isEnabled, 2));
+		Assert.False(Game.Guard.GetComponent<AISenses>().isBlind);
 		Assert.Equal(5, GameObject.Find("RadiusVisualization").light.intensity);
 	}
 
@@ -368,12 +416,18 @@ public class JobTests
 	[Fact]
 	public void J16_SafeAndGoldenCrateWinTheGame()
 	{
-		Game.Enter("Level02");
+		Game.Load("Menu");
+		Host.Run(60);
+		Game.Click(600, 290);
+		Host.LoadLevel("Level02");
+		Host.Run(1.2f);
+		Game.Key(KeyCode.Space);
 		Game.Teleport(10, 0);
 		Game.Hold("Player1_Use", 3.2f);
 		Assert.True(Game.Drew("texture YouWon"));
 		Host.Run(4.1f);
 		Assert.Equal(3, Host.Drawn.FindAll(d => d.StartsWith("label")).Count);
+		Assert.True(Game.Drew("label \"00:06\""));
 		Host.Run(21);
 		Assert.Equal("Menu", Application.loadedLevelName);
 

@@ -64,6 +64,20 @@ public class PathRuleTests
 		Assert.Equal(new List<GameObject> { near, aside }, origin.cleanVisibleObjects());
 	}
 
+	// Nodes listed from west to east and from north to south: the world zone still holds them all.
+	[Fact]
+	public void TheWorldZoneHoldsTheNodesInAnyOrder()
+	{
+		Game.Scene(() =>
+		{
+			Scenes.Node(-10, 10);
+			Scenes.Node(0, 0);
+			Scenes.Node(10, -10);
+		});
+		Host.Step();
+		Assert.Equal(3, Game.Get<ZoneSystem>("WorldEntities").FetchPathNodes(Vector3.zero).Count);
+	}
+
 	// Twenty nodes split the world zone into four leaves; a lookup gives the nodes of the leaves around a place.
 	[Fact]
 	public void ZonesSplitAboveFifteenNodesAndLookUpTheLeafAround()

@@ -37,11 +37,14 @@ public class ActionNode_Door : ActionNode_SecurityItem
 
     public override void Interact(GameObject interactor)
     {
-        locomotionSystem = interactor.GetComponent<Locomotion>();
-        aiInteractor = interactor;
+        if(!shouldDoInteractTick) // : Keep the AI that is unlocking the door until it is done
+        {
+            locomotionSystem = interactor.GetComponent<Locomotion>();
+            aiInteractor = interactor;
+        }
 
         // : Check if the Ai has linked the securityItem to the path it currently walks. If he has the ai need to repair it. If not it can walk of to its next path.
-        CurrentPath aiPath = locomotionSystem.GetCurrentPath();
+        CurrentPath aiPath = interactor.GetComponent<Locomotion>().GetCurrentPath();
         if(aiPath.DoesThisNodeExistInThisPathList(forceLinkedObject) && isActive) // if the node is active and linked to the ai's path, the ai sit down and wait untill the door is fixed
         {  
             if(!shouldDoInteractTick)
@@ -51,20 +54,20 @@ public class ActionNode_Door : ActionNode_SecurityItem
             }
             else
             {
-                aiInteractor.GetComponent<BaseAIController>().GoToWait(8f);
+                interactor.GetComponent<BaseAIController>().GoToWait(8f);
             }
         }
         else if(aiPath.DoesThisNodeExistInThisPathList(forceLinkedObject) && !isActive) // if the node is linked to the ai's path but it is inactive, the ai can continue its path
         {
 
             OpenDoor();
-            locomotionSystem.GoToNextTarget();
-            aiInteractor.GetComponent<Pawn>().StopLerpTowardsPosition();
+            interactor.GetComponent<Locomotion>().GoToNextTarget();
+            interactor.GetComponent<Pawn>().StopLerpTowardsPosition();
         }
         else
         {
-            locomotionSystem.GoToNextTarget();  // if the node is not linked to the ai's path, the ai can continue its path
-            aiInteractor.GetComponent<Pawn>().StopLerpTowardsPosition();            
+            interactor.GetComponent<Locomotion>().GoToNextTarget();  // if the node is not linked to the ai's path, the ai can continue its path
+            interactor.GetComponent<Pawn>().StopLerpTowardsPosition();            
         }
     }
 

@@ -29,17 +29,14 @@ public class ColorFade : MonoBehaviour {
 
     void PerformColorFade() {    
     
-        float lerpValue = elapsedTime / fadeTime;
-        if(lerpValue != 1.0f)
-        { 
-            Color lerpedColor = Color.Lerp(fromColor,toColor,lerpValue);
-            Color emmisionColor = new Color();
-            emmisionColor.a = lerpValue;
-            objectToFade.renderer.material.SetColor("_Color", lerpedColor);
-            objectToFade.renderer.material.SetColor("_Emission", emmisionColor);
+        float lerpValue = Mathf.Min(elapsedTime / fadeTime, 1.0f);
+        Color lerpedColor = Color.Lerp(fromColor,toColor,lerpValue);
+        Color emmisionColor = new Color();
+        emmisionColor.a = lerpValue;
+        objectToFade.renderer.material.SetColor("_Color", lerpedColor);
+        objectToFade.renderer.material.SetColor("_Emission", emmisionColor);
 
-        }
-        else
+        if(lerpValue == 1.0f)
         {
             shouldFade = false;
         }

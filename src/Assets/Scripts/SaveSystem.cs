@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// What the game keeps across level loads: the score, co-op mode, where the player arrives,
+// What the game keeps across level loads: the score, when the game started, co-op mode, where the player arrives,
 // the objects' states per level, the hint and the splash to draw.
 public class SaveSystem
 {
@@ -9,6 +9,7 @@ public class SaveSystem
 
 	private static SaveSystem instance;
 	private float score;
+	private float startTime;
 	private bool isCoop;
 	private SpawnState? spawnState;
 	private Texture splashTexture;
@@ -43,6 +44,16 @@ public class SaveSystem
 	public void SaveScore(float score)
 	{
 		this.score = score;
+	}
+
+	public float LoadStartTime()
+	{
+		return startTime;
+	}
+
+	public void SaveStartTime(float startTime)
+	{
+		this.startTime = startTime;
 	}
 
 	public bool IsCoop()

@@ -78,7 +78,7 @@ public class CharacterInteractionGUI : MonoBehaviour
 	{
 		frameIndex += 0.1f;
 
-		if (frameIndex > 0.9)
+		if (frameIndex > 0.95f)
 		{
 			HideProgression ();
 		}

@@ -160,7 +160,7 @@ public class GUIborders : MonoBehaviour {
 			shouldDrawRedHeatBackground = !shouldDrawRedHeatBackground;
 			FlipShouldDrawRedHeatBackgroundtick = 0;
 		}
-		else if (isAnimating)
+		if (isAnimating)
 		{
 			// fade in
 			if (animationTick < animationTime * 0.25f)

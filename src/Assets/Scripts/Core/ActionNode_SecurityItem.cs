@@ -47,8 +47,10 @@ public class ActionNode_SecurityItem : PathNode {
 
 
 	public virtual void Interact(GameObject interactor){
-		locomotionSystem = interactor.GetComponent<Locomotion>();
-		aiInteractor = interactor;
+		if(!shouldDoInteractTick){ // keep the guard that is repairing until it is done
+			locomotionSystem = interactor.GetComponent<Locomotion>();
+			aiInteractor = interactor;
+		}
 
 		if(interactor == repairAICandidate &&  !shouldDoInteractTick){
 			if(isActive){
@@ -58,7 +60,7 @@ public class ActionNode_SecurityItem : PathNode {
 				locomotionSystem.GoToNextTarget();
 			}
 		}else{
-			locomotionSystem.GoToNextTarget();
+			interactor.GetComponent<Locomotion>().GoToNextTarget();
 		}
 
 	}

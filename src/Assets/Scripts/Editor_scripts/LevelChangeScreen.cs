@@ -233,7 +233,7 @@ public class LevelChangeScreen : BaseActor {
     void showCompletiontime()
     {
         bshowCompletionTime = true;
-        completionTime = Time.realtimeSinceStartup;    
+        completionTime = Time.realtimeSinceStartup - SaveSystem.Instance.LoadStartTime();    
         completiontimeToDraw.text = ConvertToTimeSpan(completionTime);
 
     }

@@ -89,6 +89,7 @@ public class MainMenu : MonoBehaviour {
     void StartGameWithSinglePlayer()
     {
         SaveSystem.Instance.SaveCoopState(false);
+        SaveSystem.Instance.SaveStartTime(Time.realtimeSinceStartup);
         GameObject.Find("ChangeLevel").GetComponent<Changelevel>().StartLevelChange();
 
 

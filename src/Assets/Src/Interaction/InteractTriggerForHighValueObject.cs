@@ -33,9 +33,10 @@ public class InteractTriggerForHighValueObject : PlayerInteractionTrigger {
 
 	internal override void playerStartedInteracting(){
 		base.playerStartedInteracting();
-		Vector3 interactForward = FindClosestVisibleInteractPoint().transform.right;
-		Vector3 interactPosition = FindClosestVisibleInteractPoint().transform.position;
-		interactingPlayer.GetComponent<Pawn>().StartLerpTowardsPosition(interactPosition, interactForward);
+		GameObject interactPoint = FindClosestVisibleInteractPoint();
+		if(interactPoint != null){
+			interactingPlayer.GetComponent<Pawn>().StartLerpTowardsPosition(interactPoint.transform.position, interactPoint.transform.right);
+		}
 	}
 
 	internal override void checkIfPlayerIsInteracting(){

@@ -78,8 +78,9 @@ public class PlayerInteractionTrigger : BaseActor {
 				playerStoppedInteracting();
 			}
 			
-			//Check still pressing the button is held for player 1.
-			else if (Input.GetButton("Player1_Use") && interactingPlayer.GetComponent<PlayerController>().player1){
+			//Check still pressing the button is held for player 1 or player 2.
+			else if (Input.GetButton("Player1_Use") && interactingPlayer.GetComponent<PlayerController>().player1
+			 || Input.GetButton("Player2_Use") && !interactingPlayer.GetComponent<PlayerController>().player1){
 				interactionTick += Time.deltaTime;
 			}
 
@@ -111,6 +112,10 @@ public class PlayerInteractionTrigger : BaseActor {
 	internal virtual void playerStoppedInteracting(){
 		interactionTick = 0;
 		playerIsInteracting = false;
+		if(audio.loop){
+			audio.loop = false;
+			audio.Stop();
+		}
 		interactingPlayer.GetComponentInChildren<CharacterInteractionGUI>().HideProgression();
 		interactingPlayer.GetComponentInChildren<CharacterInteractionGUI>().ResetPosition();
 		interactingPlayer.GetComponent<PlayerController>().isInteracting = false;

@@ -69,6 +69,7 @@ public class SecurityCamera : SecurityItem {
 			if(AiHelper.aiHelper.IsVisible(transform.GetChild(0).transform.position, testPlayer.transform.position))
 			{
 				playerIsVisible = true;
+				break;
 			}
 			else
 			{

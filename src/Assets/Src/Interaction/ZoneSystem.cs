@@ -31,7 +31,7 @@ public class ZoneSystem : MonoBehaviour
 			{
 				rightEdge = node.transform.position.x + bordersize;
 			}
-			else if (node.transform.position.x < leftEdge)
+			if (node.transform.position.x < leftEdge)
 			{
 				leftEdge = node.transform.position.x -bordersize;
 			}
@@ -40,7 +40,7 @@ public class ZoneSystem : MonoBehaviour
 			{
 				topEdge = node.transform.position.z - bordersize;
 			}
-			else if (node.transform.position.z > bottomEdge)
+			if (node.transform.position.z > bottomEdge)
 			{
 				bottomEdge = node.transform.position.z + bordersize;
 			}
@@ -99,7 +99,7 @@ public class ZoneSystem : MonoBehaviour
 		characterPositions[3] = (origin4);
 		characterPositions[4] = (origin5);
 
-		pathList.Clear();
+		pathList = new List<GameObject>();
 
 		foreach (GameObject ZoneChild in children)
 		{

@@ -62,7 +62,7 @@ public class AIAgentController : AIGuardController
 
     void ChaseClosestPlayer()
     {
-        if (State != "Chasing")
+        if (State != "Chasing" && Worldentity.players.Length > 0)
         {
             this.EnemyPresent(FindClosestPlayer());
         }
@@ -71,7 +71,7 @@ public class AIAgentController : AIGuardController
     GameObject FindClosestPlayer()
     {
         float closest = System.Single.PositiveInfinity;
-        GameObject closestPlayer = new GameObject();
+        GameObject closestPlayer = null;
         foreach(GameObject player in Worldentity.players)
         {
             float distance = Vector3.Distance(this.gameObject.transform.position, player.transform.position);

@@ -200,7 +200,7 @@ public class BaseAIController : BaseActor
     {
         if (patrolPath.Count != 0)
         {
-            int randomStart = Random.Range(0, patrolPath.Count - 1);
+            int randomStart = Random.Range(0, patrolPath.Count);
             patrolindex = randomStart;
             Vector3 start = patrolPath[randomStart].transform.position;
 

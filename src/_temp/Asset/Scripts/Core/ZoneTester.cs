@@ -76,7 +76,12 @@ public class ZoneTester : MonoBehaviour {
 		topLeft.z = origin.z + characterRadius;
 
 		Vector3 bottomLeft = origin;
+		bottomLeft.x = origin.x - characterRadius;
+		bottomLeft.z = origin.z - characterRadius;
+
 		Vector3 bottomRight = origin;
+		bottomRight.x = origin.x + characterRadius;
+		bottomRight.z = origin.z - characterRadius;
 		
 		Debug.DrawLine(origin,top);
 		Debug.DrawLine(origin,topLeft);
