@@ -223,6 +223,15 @@ namespace UnityEngine
 		public GUIContent(string text) { this.text = text; }
 	}
 
+	public enum EventType { Repaint }
+
+	// The host calls OnGUI once per frame, as the repaint.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	// Nothing is drawn: each call is recorded as a line for the host to show.
 	public static class GUI
 	{

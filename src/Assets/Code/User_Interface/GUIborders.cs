@@ -227,7 +227,8 @@ public class GUIborders : MonoBehaviour {
 
 		float value = Worldentity.heat / Worldentity.maxHeat;
 
-		smoothHeat += (value - smoothHeat) * Time.deltaTime * 1.0f;
+		if (Event.current.type == EventType.Repaint)
+			smoothHeat += (value - smoothHeat) * Time.deltaTime * 1.0f;
 
 		// minus 20 to properly align the two backgrounds
 		float percentageHeat = (heatbarWidth - 20f) * smoothHeat;
