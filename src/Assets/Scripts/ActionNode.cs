@@ -6,12 +6,12 @@ public class ActionNode : PathNode {
     public float interacitonTime = 3.0f; // The time the AI stay at this node before continuing on the path.
     public GameObject forceLinkedObject; // A gameObject that is always added to the node's linked objects
     public bool openForward; // Backwards comapttiblity: Determining if the door opens forwards or backwards
-    public GameObject Door; // : Path node element. The Door GameObject this Node will interact with
-    private Locomotion locomotionSystem; // : The locomotionsystem of the object this action node interacts with
-    private GameObject aiInteractor; // : The gameObject of the AI interacting with the node 
-    private string previousLocomotionState; // : Store the previous loco-motionstate, to reset it after interaction
-    private bool shouldDoInteractTick; // :Determine if the interaction Tick should be done
-    private float interactTick; // : A tick determining when the interaction sequence is over.
+    public GameObject Door; // Path node element. The Door GameObject this Node will interact with
+    private Locomotion locomotionSystem; // The locomotionsystem of the object this action node interacts with
+    private GameObject aiInteractor; // The gameObject of the AI interacting with the node 
+    private string previousLocomotionState; // Store the previous loco-motionstate, to reset it after interaction
+    private bool shouldDoInteractTick; // Determine if the interaction Tick should be done
+    private float interactTick; // A tick determining when the interaction sequence is over.
 	
 	internal override void Awake()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ActionNode_Door : ActionNode_SecurityItem 
 {
     public bool openForward; //Store a bool determining weither the door opens forward or backwards
-    public GameObject Door; // : Path node element. The Door GameObject this Node will interact with
+    public GameObject Door; // Path node element. The Door GameObject this Node will interact with
     private string previousLocomotionState, previousAIControllerState; // Store the locomotionstate. For setting it back to normal after interaction
     private float FWeightAdd = 50; // Added to the f costs. Since we want the ai's to prioratize other routes
 
@@ -37,13 +37,13 @@ public class ActionNode_Door : ActionNode_SecurityItem
 
     public override void Interact(GameObject interactor)
     {
-        if(!shouldDoInteractTick) // : Keep the AI that is unlocking the door until it is done
+        if(!shouldDoInteractTick) // Keep the AI that is unlocking the door until it is done
         {
             locomotionSystem = interactor.GetComponent<Locomotion>();
             aiInteractor = interactor;
         }
 
-        // : Check if the Ai has linked the securityItem to the path it currently walks. If he has the ai need to repair it. If not it can walk of to its next path.
+        // Check if the Ai has linked the securityItem to the path it currently walks. If he has the ai need to repair it. If not it can walk of to its next path.
         CurrentPath aiPath = interactor.GetComponent<Locomotion>().GetCurrentPath();
         if(aiPath.DoesThisNodeExistInThisPathList(forceLinkedObject) && isActive) // if the node is active and linked to the ai's path, the ai sit down and wait untill the door is fixed
         {  

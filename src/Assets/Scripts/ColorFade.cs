@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class ColorFade : MonoBehaviour {
-    public Color fromColor,toColor; // : The colors to lerp between
+    public Color fromColor,toColor; // The colors to lerp between
     private bool shouldFade;
     private float fadeTime, elapsedTime;
     private GameObject objectToFade;
@@ -9,18 +9,18 @@ public class ColorFade : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        //:Lerp object between from color and to color
+        // Lerp object between from color and to color
         if(shouldFade)
         {
             PerformColorFade();
-            elapsedTime += Time.deltaTime; //: Update the elapsed time
+            elapsedTime += Time.deltaTime; // Update the elapsed time
         }
 	}
 
     public void FadeColor(GameObject _objectToFade, Color _fromColor, Color _toColor, float _fadeTime) { 
 
         elapsedTime = 0;
-        fadeTime = _fadeTime; // : How long the fade should take
+        fadeTime = _fadeTime; // How long the fade should take
         objectToFade = _objectToFade; 
         toColor = _toColor;
         fromColor = _fromColor;

@@ -6,7 +6,7 @@ public class CombineMeshes : MonoBehaviour {
     public GameObject[] MeshesToCombine; // A list of game objects that should be combined into one mesh.
     public CombineInstance[] Combine; // The combine instances built from the meshes to combine
 	void Start () {
-        // : Save all Gameobjects from the array to combine them
+        // Save all Gameobjects from the array to combine them
         Combine = new CombineInstance[MeshesToCombine.Length];
         for (int i = 0; i < MeshesToCombine.Length; i++) {
             print(string.Concat("Length of meshes to combine is..",i));
@@ -14,7 +14,7 @@ public class CombineMeshes : MonoBehaviour {
             Combine[i].transform = MeshesToCombine[i].transform.localToWorldMatrix;
             MeshesToCombine[i].active = false; // Turn off all meshes after they are combined, we are not needing them anymore.
         }
-        // : Set the combined mesh
+        // Set the combined mesh
         transform.GetComponent<MeshFilter>().mesh = new Mesh();
         transform.GetComponent<MeshRenderer>().material = MeshesToCombine[0].GetComponent<MeshRenderer>().material; // The combined mesh uses the material of the first mesh.
         transform.GetComponent<MeshFilter>().mesh.CombineMeshes(Combine, true); // Combine all the gameObjects to 1 mesh
