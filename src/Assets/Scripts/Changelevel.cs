@@ -38,7 +38,7 @@ public class Changelevel : PlayerInteractionTrigger {
 			SaveSystem.Instance.SavePlayerGoingUpOrDownOrToPrison(SaveSystem.SpawnState.Up);
 		}
 
-		worldentity.GetComponent<Worldentity>().PauseAllPawns();
+		worldentity.PauseAllPawns();
 		SaveSystem.Instance.SaveScore(GameObject.Find("WorldEntities").GetComponent<Worldentity>().score);
 		GameObject.Find("Main Camera").GetComponent<LevelChangeScreen>().FadeInLevelChangeScreen(playerGoingUp);
 		levelChangeInProgress = true;

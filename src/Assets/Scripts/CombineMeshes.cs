@@ -9,7 +9,7 @@ public class CombineMeshes : MonoBehaviour {
         // Save all Gameobjects from the array to combine them
         Combine = new CombineInstance[MeshesToCombine.Length];
         for (int i = 0; i < MeshesToCombine.Length; i++) {
-            print(string.Concat("Length of meshes to combine is..",i));
+            print("Length of meshes to combine is.." + i);
             Combine[i].mesh = MeshesToCombine[i].GetComponent<MeshFilter>().mesh;
             Combine[i].transform = MeshesToCombine[i].transform.localToWorldMatrix;
             MeshesToCombine[i].active = false; // Turn off all meshes after they are combined, we are not needing them anymore.

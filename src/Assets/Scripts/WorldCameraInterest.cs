@@ -47,8 +47,7 @@ public class WorldCameraInterest : BaseActor {
 	}
 
 	private void SetFocusOnPlayer(){
-		GameObject[] players = new GameObject[1];
-		players = GameObject.FindGameObjectsWithTag("Player");
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 		foreach(GameObject go in players){
 			if(go.GetComponent<PlayerController>().player1){
 				player = go;

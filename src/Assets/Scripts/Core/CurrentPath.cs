@@ -97,7 +97,6 @@ public class CurrentPath : MonoBehaviour {
 
 	public Vector3 getNextNodeCoordinates(){
 		Vector3 position;
-		position = new Vector3();
 		if(currentPathList.Count > 0 ){
 			position = currentPathList[currentPathList.Count-1].transform.position;
 		}else{

@@ -82,8 +82,6 @@ public class PathNode : BaseActor {
 
 	public void runBatchPathFinderTest(){
 		print ("Running batchpathfind!");
-		Vector3 _positionForThisPathNode = this.gameObject.transform.position;
-		_positionForThisPathNode.x += 0.5f;
 
 		foreach (GameObject otherPathNode in pathNodeArray) {
 			if(!AiHelper.aiHelper.IsVisible(this.gameObject.transform.position, otherPathNode.transform.position)  && otherPathNode != this.gameObject){

@@ -16,8 +16,6 @@ namespace PathSystem
 		public static List<GameObject> GetPath(GameObject[] Pathnodes, Vector3 start, Vector3 end) {
             GameObject startingPoint;
             GameObject finalDestination;
-            //return an empty path
-            List<GameObject> path = new List<GameObject>();
             //find the closest/visible pathnode to start
 
             startingPoint = FindClosestVisiblePathnodeOptimized(start, Pathnodes);
@@ -30,20 +28,13 @@ namespace PathSystem
             {
                 finalDestination = FindvisiblePathnode(end, Pathnodes);
             }
-            path = Pathfinder.FindPath(startingPoint, finalDestination);
-            if (ReferenceEquals(path, null))
-            {
-                return null;
-            }
-            return path;
+            return Pathfinder.FindPath(startingPoint, finalDestination);
         }
 
         public static List<GameObject> GetPath(GameObject[] Pathnodes, Vector3 start, GameObject end)
         {
 
             GameObject startingPoint;
-            //return an empty path
-            List<GameObject> path = new List<GameObject>();
 
             startingPoint = FindClosestVisiblePathnodeOptimized(start, Pathnodes);
 
@@ -53,8 +44,7 @@ namespace PathSystem
                 startingPoint = FindvisiblePathnode(start, Pathnodes);
             }
 
-            path = Pathfinder.FindPath(startingPoint, end);
-            return path;
+            return Pathfinder.FindPath(startingPoint, end);
         }
 
         public static GameObject FindClosestVisiblePathnodeOptimized(Vector3 origin, GameObject[] nodeArray)
@@ -98,8 +88,7 @@ namespace PathSystem
 
                 foreach (GameObject visible in visibleObjects)
                 {
-                    float tempDistance = 0.0f;
-                    tempDistance = Vector3.Distance(origin, visible.transform.position);
+                    float tempDistance = Vector3.Distance(origin, visible.transform.position);
                     if (tempDistance < closestDist)
                     {
                         closestVisibleCandidate = visible;

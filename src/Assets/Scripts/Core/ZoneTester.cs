@@ -54,8 +54,7 @@ public class ZoneTester : MonoBehaviour {
 		}
 
 		foreach(GameObject candidate in closeVisibleCandidates){
-			float distance = 0;
-			distance = Vector3.Distance(candidate.transform.position, this.gameObject.transform.position);
+			float distance = Vector3.Distance(candidate.transform.position, this.gameObject.transform.position);
 			if(distance < closestDistance){
 				closestDistance = distance;
 				closestNode = candidate;

@@ -129,8 +129,8 @@ public class LevelChangeScreen : BaseActor {
 
     void OnGUI()
     {
-        float imageWidth = (float)Screen.width;
-        float imageHeight = (float)Screen.height;
+        float imageWidth = Screen.width;
+        float imageHeight = Screen.height;
 
         alphacolor = Color.white;
 
@@ -185,8 +185,7 @@ public class LevelChangeScreen : BaseActor {
     {
         if(!bshowCompletionTime)
         {
-            Color color = new Color();
-            color = Color.white;
+            Color color = Color.white;
             color.a = loadingTextAlpha;
             loadingText.normal.textColor = color;
             Rect rect = new Rect(128, 128, Screen.width - 256, Screen.height - 256);
@@ -203,8 +202,7 @@ public class LevelChangeScreen : BaseActor {
 
     void DrawPressAnyKeyToContinue()
     {
-        Color col = new Color();
-        col = Color.white;
+        Color col = Color.white;
         col.a = pressAnyKeyToContinueAlpha;
         GUIpressAnyKeyToContinue.normal.textColor = col;
         Rect rect = new Rect(128, 128, Screen.width - 256, Screen.height - 256);

@@ -47,8 +47,8 @@ public class MainMenu : MonoBehaviour {
 	void OnGUI () 
     {
         //Calculate centers depending on resolutions
-		float imageWidth = (float)Screen.width;
-		float imageHeight = (float)Screen.height;
+		float imageWidth = Screen.width;
+		float imageHeight = Screen.height;
 		
 		//Draw Background
 		GUI.DrawTexture(new Rect(0, 0, 4000, 4000), background, ScaleMode.ScaleToFit, true);

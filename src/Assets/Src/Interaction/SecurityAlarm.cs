@@ -81,7 +81,7 @@ public class SecurityAlarm : SecurityItem {
 			NotifyAIAboutPlayer(alarmingPlayer);
 			GameObject.Find("CameraInterest").GetComponent<WorldCameraInterest>().AddMeToFocus(this.gameObject);
 			AlarmLight.GetComponent<Light>().enabled = true;
-			worldEntity.GetComponent<Worldentity>().SpawnAgent(); // More guards spawn.				
+			worldEntity.SpawnAgent(); // More guards spawn.				
 		}
 	}
 

@@ -75,29 +75,21 @@ public class ZoneSystem : MonoBehaviour
 		
 	public List<GameObject> FetchPathNodes(Vector3 origin)
 	{
-		Vector3 origin1 = new Vector3();
-		Vector3 origin2 = new Vector3();
-		Vector3 origin3 = new Vector3();
-		Vector3 origin4 = new Vector3();
-		Vector3 origin5 = new Vector3();
-
-
-		origin1 = origin;
+		Vector3 origin1 = origin;
 		origin1.x = origin.x + characterFootPrint;
-		origin2 = origin;
+		Vector3 origin2 = origin;
 		origin2.x = origin.x - characterFootPrint;
-		origin3 = origin;
+		Vector3 origin3 = origin;
 		origin3.z = origin.z + characterFootPrint;
-		origin4 = origin;
+		Vector3 origin4 = origin;
 		origin4.z = origin.z - characterFootPrint;
-		origin5 = origin;
 
 		Vector3[] characterPositions = new Vector3[5];
-		characterPositions[0] = (origin1);
-		characterPositions[1] = (origin2);
-		characterPositions[2] = (origin3);
-		characterPositions[3] = (origin4);
-		characterPositions[4] = (origin5);
+		characterPositions[0] = origin1;
+		characterPositions[1] = origin2;
+		characterPositions[2] = origin3;
+		characterPositions[3] = origin4;
+		characterPositions[4] = origin;
 
 		pathList = new List<GameObject>();
 

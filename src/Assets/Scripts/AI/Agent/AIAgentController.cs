@@ -70,7 +70,7 @@ public class AIAgentController : AIGuardController
 
     GameObject FindClosestPlayer()
     {
-        float closest = System.Single.PositiveInfinity;
+        float closest = Mathf.Infinity;
         GameObject closestPlayer = null;
         foreach(GameObject player in Worldentity.players)
         {

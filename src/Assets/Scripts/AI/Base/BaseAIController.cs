@@ -45,7 +45,7 @@ public class BaseAIController : BaseActor
     {
         if (seeEnemy == true)
         {
-            base.worldentity.addHeat(heatToAdd);
+            worldentity.addHeat(heatToAdd);
         }
 
         if (State == "Waiting")

@@ -32,15 +32,15 @@ public class AISenses : BaseActor {
                 {
                     //if the saved enemy is not visible, then stop chasing.
                     if (visiblePlayer != null &&
-                        AiHelper.aiHelper.IsVisible(base.gameObject.transform.root.position, visiblePlayer.transform.position) == false)
+                        AiHelper.aiHelper.IsVisible(gameObject.transform.root.position, visiblePlayer.transform.position) == false)
                     {
                         enemyIsVisible = false;
                         justSawPlayerTick = 0;
                         this.LostEnemy();
                     }
-                    else if (AiHelper.aiHelper.IsVisible(base.transform.root.position, player.transform.position) &&
-                             Vector3.Angle(base.transform.root.forward, player.transform.position - base.transform.position) < viewangle &&
-                             Vector3.Distance(base.transform.root.position, player.transform.position) < viewdistance)
+                    else if (AiHelper.aiHelper.IsVisible(transform.root.position, player.transform.position) &&
+                             Vector3.Angle(transform.root.forward, player.transform.position - transform.position) < viewangle &&
+                             Vector3.Distance(transform.root.position, player.transform.position) < viewdistance)
                     {
                         enemyIsVisible = true;
                         visiblePlayer = player;
