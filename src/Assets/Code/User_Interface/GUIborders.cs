@@ -46,7 +46,7 @@ public class GUIborders : MonoBehaviour {
 	private Texture2D backButton_hover;
 	private Texture2D tutorialScreen;
 	private bool showTutorialScreen;
-	private Texture scoreBackground_red;
+	private Texture heatbarbackground_red;
 
 	// Use this for initialization
 	void Start ()
@@ -72,7 +72,7 @@ public class GUIborders : MonoBehaviour {
 		exitButton_hover = Resources.Load ("ExitButton_hover") as Texture2D;
 		exitButton = Resources.Load ("exitbutton") as Texture2D;
 		pauseMenuBackground = Resources.Load ("PauseMenuBackground") as Texture2D;
-		scoreBackground_red = Resources.Load ("heatbarbackground_red") as Texture;
+		heatbarbackground_red = Resources.Load ("heatbarbackground_red") as Texture;
 
 		tutorialButton = Resources.Load ("GUI/tutorialButton") as Texture2D;
 		tutorialButton_hover = Resources.Load ("GUI/tutorialButton_hover") as Texture2D;
@@ -220,7 +220,7 @@ public class GUIborders : MonoBehaviour {
 			GUI.DrawTexture (new Rect (Screen.width * 0.5f - heatbarWidth * 0.5f, Screen.height - heatbarHeight * 2, heatbarWidth, heatbarHeight), heatbarbackground, ScaleMode.StretchToFill, true, 10f);
 		// performs a very crude flash, not linear but good enugh
 		} else if (Worldentity.heat/Worldentity.maxHeat > 0.7f && shouldDrawRedHeatBackground) {
-			GUI.DrawTexture (new Rect (Screen.width * 0.5f - heatbarWidth * 0.5f, Screen.height - heatbarHeight * 2, heatbarWidth, heatbarHeight), scoreBackground_red, ScaleMode.StretchToFill, true, 10f);
+			GUI.DrawTexture (new Rect (Screen.width * 0.5f - heatbarWidth * 0.5f, Screen.height - heatbarHeight * 2, heatbarWidth, heatbarHeight), heatbarbackground_red, ScaleMode.StretchToFill, true, 10f);
 		}  else {
 			GUI.DrawTexture (new Rect (Screen.width * 0.5f - heatbarWidth * 0.5f, Screen.height - heatbarHeight * 2, heatbarWidth, heatbarHeight), heatbarbackground, ScaleMode.StretchToFill, true, 10f);
 		}
@@ -296,11 +296,11 @@ public class GUIborders : MonoBehaviour {
 		// since we don't want to keep them hanging when they have played the next part
 		if (!isAddingScore)
 		{
-			PerformActualScoreRemoval ();
+			PerformActualScoreChange ();
 		}
 	}
 
-	private void PerformActualScoreRemoval ()
+	private void PerformActualScoreChange ()
 	{
 		if (isAddingScore)
 		{
@@ -320,7 +320,7 @@ public class GUIborders : MonoBehaviour {
 		// since we don't want to keep them hanging when they have played the next part
 		if (isAddingScore)
 		{
-			PerformActualScoreRemoval ();
+			PerformActualScoreChange ();
 		}
 	}
 }

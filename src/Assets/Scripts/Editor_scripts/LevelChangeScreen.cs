@@ -129,8 +129,8 @@ public class LevelChangeScreen : BaseActor {
 
     void OnGUI()
     {
-        float imageWidth = Screen.width;
-        float imageHeight = Screen.height;
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
 
         alphacolor = Color.white;
 
@@ -163,7 +163,7 @@ public class LevelChangeScreen : BaseActor {
             }
 
             GUI.DrawTexture(new Rect(0, 0, 4000, 4000), background, ScaleMode.ScaleToFit, true);
-            GUI.DrawTexture(new Rect(imageWidth * 0.5f - textureToLoad.width * 0.5f, imageHeight * 0.5f - textureToLoad.height * 0.5f, textureToLoad.width, textureToLoad.height), textureToLoad, ScaleMode.ScaleToFit, true);
+            GUI.DrawTexture(new Rect(screenWidth * 0.5f - textureToLoad.width * 0.5f, screenHeight * 0.5f - textureToLoad.height * 0.5f, textureToLoad.width, textureToLoad.height), textureToLoad, ScaleMode.ScaleToFit, true);
             RenderPlayerWonScreenData();
             DrawLevelLoadText();
 

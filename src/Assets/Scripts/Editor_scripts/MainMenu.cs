@@ -20,7 +20,7 @@ public class MainMenu : MonoBehaviour {
 
 
     private float singleplayerHeight = 0.2f;
-    private float coopHeight = -0.05f;
+    private float quitHeight = -0.05f;
     private bool shouldFadeOutMusic;
 
 
@@ -47,28 +47,28 @@ public class MainMenu : MonoBehaviour {
 	void OnGUI () 
     {
         //Calculate centers depending on resolutions
-		float imageWidth = Screen.width;
-		float imageHeight = Screen.height;
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
 		
 		//Draw Background
 		GUI.DrawTexture(new Rect(0, 0, 4000, 4000), background, ScaleMode.ScaleToFit, true);
         if(!showTutorial)
         {
             //Draw Background "Tabelt"
-            GUI.DrawTexture(new Rect(imageWidth * 0.5f - menuscreen_Background.width * 0.5f, imageHeight * 0.5f - menuscreen_Background.height * 0.5f, menuscreen_Background.width, menuscreen_Background.height), menuscreen_Background, ScaleMode.ScaleToFit, true);
+            GUI.DrawTexture(new Rect(screenWidth * 0.5f - menuscreen_Background.width * 0.5f, screenHeight * 0.5f - menuscreen_Background.height * 0.5f, menuscreen_Background.width, menuscreen_Background.height), menuscreen_Background, ScaleMode.ScaleToFit, true);
 		    // Single player Button
-		    if (GUI.Button (new Rect (imageWidth * 0.5f - singleplayerButton.width * 0.5f , imageHeight * 0.5f - menuscreen_Background.height * singleplayerHeight, singleplayerButton.width, singleplayerButton.height), string.Empty, styleSinglePlayerButton))
+		    if (GUI.Button (new Rect (screenWidth * 0.5f - singleplayerButton.width * 0.5f , screenHeight * 0.5f - menuscreen_Background.height * singleplayerHeight, singleplayerButton.width, singleplayerButton.height), string.Empty, styleSinglePlayerButton))
             {
                 StartGameWithSinglePlayer();
                 shouldFadeOutMusic = true;
             }
 
-            if (GUI.Button (new Rect (imageWidth - tutorialButton.width -32 , 32, tutorialButton.width, tutorialButton.height), string.Empty, styleTutorialButton))
+            if (GUI.Button (new Rect (screenWidth - tutorialButton.width -32 , 32, tutorialButton.width, tutorialButton.height), string.Empty, styleTutorialButton))
             {
                 ShowTutorialScreen();
             }
             // Quit Button
-            if (GUI.Button (new Rect (imageWidth * 0.5f - quitButton.width * 0.5f , imageHeight * 0.5f - menuscreen_Background.height * coopHeight, quitButton.width, quitButton.height), string.Empty, styleQuitButton))
+            if (GUI.Button (new Rect (screenWidth * 0.5f - quitButton.width * 0.5f , screenHeight * 0.5f - menuscreen_Background.height * quitHeight, quitButton.width, quitButton.height), string.Empty, styleQuitButton))
             {
                 Quit();
             }
@@ -76,12 +76,12 @@ public class MainMenu : MonoBehaviour {
         else
         {
             
-            if (GUI.Button (new Rect (imageWidth - tutorialButton.width -32 , 32, tutorialButton.width, tutorialButton.height), string.Empty, styleBackButton))
+            if (GUI.Button (new Rect (screenWidth - tutorialButton.width -32 , 32, tutorialButton.width, tutorialButton.height), string.Empty, styleBackButton))
             {
                 HideTutorialScreen();
             }
 
-            GUI.DrawTexture(new Rect(imageWidth * 0.5f - tutorialScreen.width * 0.5f, imageHeight * 0.5f - tutorialScreen.height * 0.5f, tutorialScreen.width, tutorialScreen.height), tutorialScreen, ScaleMode.ScaleToFit, true);
+            GUI.DrawTexture(new Rect(screenWidth * 0.5f - tutorialScreen.width * 0.5f, screenHeight * 0.5f - tutorialScreen.height * 0.5f, tutorialScreen.width, tutorialScreen.height), tutorialScreen, ScaleMode.ScaleToFit, true);
 		    
         }
 	}
