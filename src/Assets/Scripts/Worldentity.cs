@@ -48,7 +48,7 @@ public class Worldentity : BaseActor {
 		heartBeatMusic = Resources.Load("Sound/Music_Hiest - Stress (Main)") as AudioClip;
 		GetComponent<AudioSource>().volume = 0.5f;
 		score = SaveSystem.Instance.LoadScore();
-		PathSystem.Pathsystem.setZoneSystem();
+		PathSystem.Pathsystem.ResetZoneSystem();
 		musicObject = new GameObject();
 		musicObject.name = "Music";
 		musicObject.AddComponent<AudioSource>();

@@ -6,15 +6,15 @@ public class ElevatorIcon : MonoBehaviour
 	private bool shouldChangeColor;
 	private float rotationSpeed = 25;
 	private GameObject player;
-	private Color originalColor1;
+	private Color originalColor;
 
 	private void Start ()
 	{
 
-		Color originalColor1 = objectToFade.renderer.material.color;
+		Color originalColor = objectToFade.renderer.material.color;
 
-		originalColor1.a = 0;
-		objectToFade.renderer.material.SetColor ("_Color", originalColor1);
+		originalColor.a = 0;
+		objectToFade.renderer.material.SetColor ("_Color", originalColor);
 	}
 
 	private void FixedUpdate ()

@@ -60,7 +60,7 @@ namespace PathSystem
             return FindvisiblePathnode(origin, pathNodes);
         }
 
-        public static void setZoneSystem()
+        public static void ResetZoneSystem()
         {
             zoneSystem = null;
             visibleObjects.Clear();

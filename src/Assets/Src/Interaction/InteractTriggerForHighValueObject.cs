@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 public class InteractTriggerForHighValueObject : PlayerInteractionTrigger {
 
-	public
-
-	List<GameObject> InteractPoints;
+	public List<GameObject> InteractPoints;
 	Vector3 objectHash;
 
 	internal override void Start() {

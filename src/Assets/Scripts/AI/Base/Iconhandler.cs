@@ -53,9 +53,9 @@ public class Iconhandler : BaseActor
                     float ratio = (distance - aiViewDistance) / aiViewDistance;
                     ratio = 1.0f - ratio;
                     exclamationmark.renderer.enabled = true;
-                    Color lerpTest = exclamationMarkOriginalColor;
-                    lerpTest.a = ratio * 0.5f;
-                    exclamationmark.renderer.material.SetColor("_Color", lerpTest);
+                    Color fadedColor = exclamationMarkOriginalColor;
+                    fadedColor.a = ratio * 0.5f;
+                    exclamationmark.renderer.material.SetColor("_Color", fadedColor);
                     print(ratio);
             }
             else
