@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// One short test a job of shared/jobs.md, through the example's scenes as the host runs them.
+// One short test for each thing the game offers, through the example's scenes as the host runs them.
 public class JobTests
 {
 	[Fact]
-	public void J01_MenuShowsTutorialStartsSinglePlayerAndQuits()
+	public void MenuShowsTutorialStartsSinglePlayerAndQuits()
 	{
 		Game.Load("Menu");
 		SaveSystem.Instance.SaveCoopState(true);
@@ -27,7 +27,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02_SplashPausesThePawnsUntilAKeyOnceTheBackdropIsLoaded()
+	public void SplashPausesThePawnsUntilAKeyOnceTheBackdropIsLoaded()
 	{
 		Game.Load("Menu");
 		Host.Step();
@@ -44,7 +44,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J03_StairsSaveTheSpawnAndLoadTheLevelAbove()
+	public void StairsSaveTheSpawnAndLoadTheLevelAbove()
 	{
 		Game.Enter("Level01");
 		Game.World.score = 250;
@@ -62,7 +62,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J04_AxesMoveThePlayerAndLettingGoOfUseCancels()
+	public void AxesMoveThePlayerAndLettingGoOfUseCancels()
 	{
 		Game.Enter("Level01");
 		Game.Move(0, 1, 0.5f);
@@ -81,7 +81,7 @@ public class JobTests
 
 	// A move or a hold whose numbers are missing or not numbers leaves no axis or button held.
 	[Fact]
-	public void J04_ExampleCommandsWithBadNumbersHoldNothing()
+	public void ExampleCommandsWithBadNumbersHoldNothing()
 	{
 		Host.Reset();
 		System.IO.TextWriter console = System.Console.Out;
@@ -95,7 +95,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05_TooLittleMoneyBeepsAndFlickersOtherwiseTheCostIsTaken()
+	public void TooLittleMoneyBeepsAndFlickersOtherwiseTheCostIsTaken()
 	{
 		Game.Enter("Level01");
 		Game.Teleport(13, -16);
@@ -115,7 +115,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06_StealingAddsTheValueAndTheValuableStaysGone()
+	public void StealingAddsTheValueAndTheValuableStaysGone()
 	{
 		Game.Enter("Level01");
 		Game.Move(0, 1, 0.5f);
@@ -147,7 +147,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_PlayerPaysToUnlockADoorThatOpensAwayAndLocksItAgain()
+	public void PlayerPaysToUnlockADoorThatOpensAwayAndLocksItAgain()
 	{
 		Game.Enter("Level01");
 		Game.World.score = 600;
@@ -173,7 +173,7 @@ public class JobTests
 
 	// A guard whose patrol crosses a locked door: it waits at the door's action node, unlocks it and walks on.
 	[Fact]
-	public void J07_GuardUnlocksALockedDoorOnItsPathAndWalksOn()
+	public void GuardUnlocksALockedDoorOnItsPathAndWalksOn()
 	{
 		GameObject south = null, north = null;
 		Game.Scene(() =>
@@ -198,7 +198,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_GuardWaitsThreeSecondsAtAnActionNodeThatUnlocksItsDoorThenWalksOn()
+	public void GuardWaitsThreeSecondsAtAnActionNodeThatUnlocksItsDoorThenWalksOn()
 	{
 		Game.Scene(() =>
 		{
@@ -217,7 +217,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08_CameraRaisesHeatWhileItSeesThePlayerAndNotBehindAWall()
+	public void CameraRaisesHeatWhileItSeesThePlayerAndNotBehindAWall()
 	{
 		Game.Enter("Level01");
 		Game.Teleport(8, -15);
@@ -246,7 +246,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09_MotionDetectorNoticesAMovingPlayerOnly()
+	public void MotionDetectorNoticesAMovingPlayerOnly()
 	{
 		Game.Enter("Level01");
 		Light light = GameObject.Find("DetectorLight").light;
@@ -262,7 +262,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_AlarmSendsGuardsSpawnsAnAgentAndStopsAfterTwelveSeconds()
+	public void AlarmSendsGuardsSpawnsAnAgentAndStopsAfterTwelveSeconds()
 	{
 		Game.Enter("Level01");
 		GameObject alarm = GameObject.Find("SecurityAlarm");
@@ -287,7 +287,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_BrokenCameraStaysBrokenOnReturnAndIsRepairedByTheClosestGuard()
+	public void BrokenCameraStaysBrokenOnReturnAndIsRepairedByTheClosestGuard()
 	{
 		BreakCamera();
 		Assert.False(Game.Get<SecurityCamera>("Camera").isEnabled);
@@ -316,7 +316,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_RepairControllerWalksToTheItemItIsSentTo()
+	public void RepairControllerWalksToTheItemItIsSentTo()
 	{
 		GameObject item = null;
 		Game.Scene(() =>
@@ -342,7 +342,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_GuardKnockedOutWhileBlindAtARepairSleepsThirtySecondsThenWakesSeeing()
+	public void GuardKnockedOutWhileBlindAtARepairSleepsThirtySecondsThenWakesSeeing()
 	{
 		BreakCamera();
 		Game.Teleport(30, -30);
@@ -364,7 +364,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_HeatFallsAndAtNinetyPercentAnAgentComesThenLeaves()
+	public void HeatFallsAndAtNinetyPercentAnAgentComesThenLeaves()
 	{
 		Game.Enter("Level01");
 		Game.Teleport(300, -300);
@@ -393,7 +393,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_CaughtPlayerLosesFiveHundredAndGoesToPrison()
+	public void CaughtPlayerLosesFiveHundredAndGoesToPrison()
 	{
 		Game.Enter("Level01");
 		Game.World.score = 1500;
@@ -414,7 +414,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_SafeAndGoldenCrateWinTheGame()
+	public void SafeAndGoldenCrateWinTheGame()
 	{
 		Game.Load("Menu");
 		Host.Run(60);
@@ -439,7 +439,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_WinLooseScreenDrawsItsPicture()
+	public void WinLooseScreenDrawsItsPicture()
 	{
 		Game.Scene(() => { });
 		GUIPlayerWinLooseScreen screen = GameObject.Find("Main Camera").AddComponent<GUIPlayerWinLooseScreen>();
@@ -459,7 +459,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_HudShowsScoreAndHeatAndEscapePauses()
+	public void HudShowsScoreAndHeatAndEscapePauses()
 	{
 		Game.Enter("Level01");
 		Game.World.score = 42;
@@ -485,7 +485,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_CameraInterestFollowsThePlayerAndTheCameraGlidesAbove()
+	public void CameraInterestFollowsThePlayerAndTheCameraGlidesAbove()
 	{
 		Game.Enter("Level01");
 		Game.Move(0, -1, 1);
@@ -499,7 +499,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_PedestrianWalksItsRouteAndStartsOver()
+	public void PedestrianWalksItsRouteAndStartsOver()
 	{
 		Game.Enter("Level01");
 		AICheapPedestrian pedestrian = Game.Get<AICheapPedestrian>("Pedestrian");
@@ -511,7 +511,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J20_CombineMeshesJoinsThePartsInWorldSpace()
+	public void CombineMeshesJoinsThePartsInWorldSpace()
 	{
 		Game.Scene(() =>
 		{
@@ -531,7 +531,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J21_LevelToolsSearchPathsFindTheClosestNodeAndDestroyThemselves()
+	public void LevelToolsSearchPathsFindTheClosestNodeAndDestroyThemselves()
 	{
 		GameObject near = null;
 		Game.Scene(() =>

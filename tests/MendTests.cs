@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The places in the first commit where a job stopped, each mended in place; the camera that stays broken on return is J11's.
+// Places where the game stopped, each mended in place; the camera that stays broken on return is tested with its repair.
 public class MendTests
 {
 	[Fact]
